@@ -1,10 +1,10 @@
 using UnityEngine;
 using UnityEngine.Events;
 ///<summary>
-///碰撞时触发事件的工具,继承SpriteBaseTool.
+///碰撞时触发事件的工具,继承BaseTool.
 ///如:风扇工具.
 ///</summary>
-public class SpriteCollisionTriggerTool : SpriteBaseTool
+public class CollisionTriggerTool : BaseTool
 {
 
     [Header("Collision Trigger Tool")]
@@ -23,6 +23,11 @@ public class SpriteCollisionTriggerTool : SpriteBaseTool
     public UnityEvent onHoverCollisionsEvt{
         get{return m_onHoverCollisions;}
     }
+    [SerializeField]
+    protected UnityEvent m_onHoverOut = new UnityEvent();          //碰撞结束时触发.
+    public UnityEvent onHoverOutEvt{
+        get{return m_onHoverOut;}
+    }
     /// <summary>
     /// 工具的初始化.
     /// </summary>
@@ -31,7 +36,7 @@ public class SpriteCollisionTriggerTool : SpriteBaseTool
         base.Start();
 		if(m_drag)
         {
-			// SpriteDrag calls OnHover and OnHoverOut on this object by method name, so renaming
+			// UGUIDrag calls OnHover and OnHoverOut on this object by method name, so renaming
 			// either method breaks hover handling.
 			m_drag.sendHoverEvent = true;
 			m_drag.onHoverMethodName = "OnHover";
@@ -108,13 +113,14 @@ public class SpriteCollisionTriggerTool : SpriteBaseTool
 		{
             hoverParticle.Stop();
 		}
+        m_onHoverOut.Invoke();
     }
 
     /// <summary>
     /// Raises the drag tool begin event.   //开始拖拽工具.
     /// </summary>
     /// <param name="drag">Drag.</param>
-    protected override void OnDragToolBegin(SpriteDrag drag)
+    protected override void OnDragToolBegin(UGUIDrag drag)
 	{
 	    base.OnDragToolBegin(drag);
         if(colliders != null && colliders.Length > 0)
@@ -141,7 +147,7 @@ public class SpriteCollisionTriggerTool : SpriteBaseTool
     /// Raises the drag tool end event.     //结束拖拽工具.
     /// </summary>
     /// <param name="drag">Drag.</param>
-    protected override void OnDragToolEnd(SpriteDrag drag)
+    protected override void OnDragToolEnd(UGUIDrag drag)
     {
         base.OnDragToolEnd(drag);
         if(colliders != null && colliders.Length > 0)

@@ -7,13 +7,13 @@ using DG.Tweening;
 ///<summary>
 ///工具基类.
 ///</summary>
-public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, IEndDragHandler
+public class BaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, IEndDragHandler
     ,IBeginDragHandler,ICanvasRaycastFilter,IEventSystemHandler
 {
     /// <summary>
     /// Shared static slot for a tool instance; this class never assigns or reads it.
     /// </summary>
-    public static SpriteBaseTool currentTool;
+    public static BaseTool currentTool;
     public bool keepStatus;     
     public string id;       //每个工具的id号.
     public string groupId;  //工具id号分组.
@@ -79,8 +79,8 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
     public GameObject draggingTip;
     public Transform[] draggingTips;
 
-    protected SpriteDrag m_drag;						    //工具拖拽的脚本.
-    public SpriteDrag drager{get{return m_drag;}}
+    protected UGUIDrag m_drag;						    //工具拖拽的脚本.
+    public UGUIDrag drager{get{return m_drag;}}
     protected PageView m_pageView;
     protected Vector3 m_cacheToolScale;
     protected Vector3 m_cacheDefaultPos;
@@ -91,14 +91,14 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
         get{return m_lockImg;}
         set{m_lockImg = value;}
     }
-    private SpriteBaseTool m_groupTool;
-    public SpriteBaseTool groupTool{set{m_groupTool = value;}}
+    private BaseTool m_groupTool;
+    public BaseTool groupTool{set{m_groupTool = value;}}
     protected bool m_isDragTool;
     private int m_VoiceTime;
 
 	/// <summary>
 	/// Caches the image's resting position, scale, rotation and sprite so later animations and
-	/// flips can return to them. Runs before SpriteDrag callbacks can fire, since they are only
+	/// flips can return to them. Runs before UGUIDrag callbacks can fire, since they are only
 	/// attached here.
 	/// </summary>
 	protected virtual void Start()
@@ -118,13 +118,14 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
         }
 		
         m_pageView = GetComponentInParent<PageView>();
-		m_drag = GetComponent<SpriteDrag>();
+		m_drag = GetComponent<UGUIDrag>();
 		if(m_drag)
         {
 			m_drag.OnBeginDragAction += OnDragToolBegin;
 			m_drag.OnEndDragAction += OnDragToolEnd;
 			m_drag.OnDragAction += OnDragTool;
 			m_drag.OnTweenStartAction += OnDragToolTweenStart;
+			m_drag.OnTweenOverAction += OnDragToolTweenOver;
 		}
 	}
 
@@ -147,8 +148,8 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
             {
                 // Searches the siblings under the same parent, so group members must share that
                 // parent. A tool with no parent would throw here.
-                SpriteBaseTool [] tools = transform.parent.GetComponentsInChildren<SpriteBaseTool>();
-                foreach (SpriteBaseTool tool in tools)
+                BaseTool [] tools = transform.parent.GetComponentsInChildren<BaseTool>();
+                foreach (BaseTool tool in tools)
                 {
                     if(tool != this && tool.groupId == groupId && tool.lockImg != null && tool.adUnlockSprite != null)
                     {
@@ -214,7 +215,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
     /// </summary>
     public void Unlock()
     {
-
+        SetUnlocked();
     }
 
     /// <summary>
@@ -237,12 +238,12 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
         // Unlocking any one member re-enables dragging for every sibling with the same groupId.
         if(!string.IsNullOrEmpty(groupId))
         {
-            SpriteBaseTool [] tools = transform.parent.GetComponentsInChildren<SpriteBaseTool>();
-            foreach (SpriteBaseTool tool in tools)
+            BaseTool [] tools = transform.parent.GetComponentsInChildren<BaseTool>();
+            foreach (BaseTool tool in tools)
             {
                 if(tool != this && tool.groupId == groupId)
                 {
-                    SpriteDrag drag = tool.GetComponent<SpriteDrag>();
+                    UGUIDrag drag = tool.GetComponent<UGUIDrag>();
                     if(drag)
                     {
                         drag.enabled = true;
@@ -283,12 +284,12 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
 
         if(!string.IsNullOrEmpty(groupId))
         {
-            SpriteBaseTool [] tools = transform.parent.GetComponentsInChildren<SpriteBaseTool>();
-            foreach (SpriteBaseTool tool in tools)
+            BaseTool [] tools = transform.parent.GetComponentsInChildren<BaseTool>();
+            foreach (BaseTool tool in tools)
             {
                 if(tool != this && tool.groupId == groupId)
                 {
-                    SpriteDrag drag = tool.GetComponent<SpriteDrag>();
+                    UGUIDrag drag = tool.GetComponent<UGUIDrag>();
                     if(drag)
                     {
                         drag.enabled = false;
@@ -343,7 +344,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
     /// Raises the drag tool begin event.
     /// </summary>
     /// <param name="drag">Drag.</param>
-	protected virtual void OnDragToolBegin(SpriteDrag drag)
+	protected virtual void OnDragToolBegin(UGUIDrag drag)
 	{
         m_OnToolPreStart.Invoke();
         //移除第一次使用工具的tips.
@@ -435,7 +436,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
     /// Raises the drag tool event.
     /// </summary>
     /// <param name="drag">Drag.</param>
-	protected virtual void OnDragTool(SpriteDrag drag)
+	protected virtual void OnDragTool(UGUIDrag drag)
 	{
         FlipTool();
 	}
@@ -462,7 +463,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
     /// Raises the drag tool end event.
     /// </summary>
     /// <param name="drag">Drag.</param>
-	protected virtual void OnDragToolEnd(SpriteDrag drag)
+	protected virtual void OnDragToolEnd(UGUIDrag drag)
 	{
         HideDraggingTip();
         // With a PageView, the flag stays true so IsRaycastLocationValid keeps rejecting hits
@@ -506,7 +507,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
         }
     }
 
-    protected virtual void OnDragToolTweenStart(SpriteDrag drag)
+    protected virtual void OnDragToolTweenStart(UGUIDrag drag)
     {
         if(endDragSound){
             AudioManager.Instance.PlaySoundEffect(endDragSound);
@@ -518,7 +519,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
 
     }
 
-    protected virtual void OnDragToolTweenOver(SpriteDrag drag)
+    protected virtual void OnDragToolTweenOver(UGUIDrag drag)
     {
         if(tool_used_sprite){
             tool_default_Image.sprite = m_tool_default_sprite;
@@ -782,7 +783,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
 
     public void CancelDrag()
     {
-        // Assumes a SpriteDrag component is present.
+        // Assumes a UGUIDrag component is present.
         if(m_drag.isDragging){
             SetDragEnable(false);
             m_drag.BackPosition();
@@ -796,6 +797,7 @@ public class SpriteBaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, I
 			m_drag.OnEndDragAction -= OnDragToolEnd;
 			m_drag.OnDragAction -= OnDragTool;
 			m_drag.OnTweenStartAction -= OnDragToolTweenStart;
+			m_drag.OnTweenOverAction -= OnDragToolTweenOver;
 		}
     }
 }

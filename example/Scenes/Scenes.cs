@@ -1,0 +1,12 @@
+using UnityEngine.SceneManagement;
+
+/// <summary>Registers every scene builder and the prefabs every scene uses (host and tests call it once).</summary>
+public static class Scenes
+{
+	public static void RegisterAll()
+	{
+		Prefabs.Register();
+		SceneManager.Register("StoryPage", StoryPageScene.Create);
+		SceneManager.Register("MapPage", MapPageScene.Create);
+	}
+}

@@ -1,0 +1,82 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class MapPageTests
+{
+	static readonly Color Grey = new Color32(120, 120, 120, 255);
+
+	[Fact]
+	public void LitMarkerWalksTheSignAndLoadsItsLevelGreyOnesAndTheStoreDoNot()
+	{
+		Play p = new Play("MapPage", "unlock_map_level=3");
+		SceneManager.Register("Level3", () => { });
+		p.Script("MapPage");
+		Assert.Contains("show L3: active True position (-1.5, 0, 0) scale (1, 1, 1) colour (1, 1, 1, 1)", p.Text);
+		Assert.Contains("show L4: active True position (1.5, 1.8, 0) scale (1, 1, 1) colour (0.47, 0.47, 0.47, 1)", p.Text);
+		// Once from ButtonStore, once from each toggle press; the marker's sound only from L3.
+		Assert.Equal(3, p.Text.Split("audio play UI/button_common").Length - 1);
+		Assert.Equal(1, p.Text.Split("audio play UI/hd_fx_sys_itemplus").Length - 1);
+		p.InOrder("particle togetherParticle", "show sign: active True position (-1.5, 0, 0)", "scene Level3");
+		Assert.Equal(3, UnlockManager.currentLv);
+		Assert.Equal(3, PlayerPrefs.GetInt("current_level"));
+	}
+
+	[Fact]
+	public void OnlyUnlockedMarkersAreLitAndTakeTaps()
+	{
+		new Play("MapPage", "unlock_map_level=2").Run("wait 1.5");
+		for (int i = 1; i <= 5; i++)
+		{
+			GameObject lv = GameObject.Find("L" + i);
+			Assert.Equal(i <= 2, lv.GetComponent<BoxCollider2D>().enabled);
+			Assert.Equal(i <= 2 ? Color.white : Grey, lv.GetComponent<SpriteRenderer>().color);
+		}
+	}
+
+	[Fact]
+	public void JustCompletedLevelIsRevealedWithTheParticle()
+	{
+		Play p = new Play("MapPage", "unlock_map_level=3");
+		// What the completed level 2 hands over; the page reads it on its first frame.
+		BasePageManager.sharedData["UnlockedMap"] = 3;
+		p.Run("wait 0.1");
+		GameObject l3 = GameObject.Find("L3");
+		Assert.False(l3.GetComponent<BoxCollider2D>().enabled);
+		p.Run("wait 1");
+		Assert.True(l3.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(Color.white, l3.GetComponent<SpriteRenderer>().color);
+		Assert.Equal(l3.transform.position, Play.Get<Transform>("togetherParticle").position);
+		p.InOrder("particle togetherParticle", "audio play UI/shiny");
+		Assert.False(BasePageManager.sharedData.ContainsKey("UnlockedMap"));
+	}
+
+	[Theory]
+	[InlineData(3, 0, true)]
+	[InlineData(6, 0, true)]
+	[InlineData(4, 0, false)]
+	[InlineData(0, 0, false)]
+	[InlineData(3, 1, false)]
+	public void RateUsOpensEveryThirdCompletedLevelUntilRated(int completed, int rated, bool opens)
+	{
+		Play p = new Play("MapPage", "level_complete_count=" + completed, "rate_used=" + rated).Run("wait 2.5");
+		Assert.Equal(opens, GameObject.Find("RateUsPopUp2(Clone)") != null);
+		if (opens)
+		{
+			p.Run("click btnRate", "wait 3");
+			Assert.True(UnlockManager.instance.GetRateused());
+			Assert.Null(GameObject.Find("RateUsPopUp2(Clone)"));
+		}
+	}
+
+	[Fact]
+	public void SoundToggleStoresAudioAndSetsTheVolume()
+	{
+		new Play("MapPage").Run("wait 1", "click btnSound");
+		Assert.Equal(0, PlayerPrefs.GetInt("audio", 1));
+		Assert.Equal(0f, AudioListener.volume);
+		Driver.Run("click btnSound");
+		Assert.Equal(1, PlayerPrefs.GetInt("audio", 0));
+		Assert.Equal(1f, AudioListener.volume);
+	}
+}
