@@ -83,8 +83,8 @@ public class ClassStoryViewCtr : BaseView
 		}
 		elanieAnim.Play (m_AmodelAnim);
 		talkUIController.ShowNextBtn ();
-		// Each pass adds one more handler without removing earlier ones, so a single click runs
-		// every handler added so far.
+		// Each pass adds one handler; a press of next runs it once (TalkUIController clears its
+		// handlers), so each line shows once.
 		talkUIController.onNext += () => {
 			talkUIController.StopSound();
 			talkUIController.Hide();

@@ -560,8 +560,8 @@ public class CoffeeViewController : BaseView {
         serenaAnim.Play(m_AmodelAnim);
         katieAnim.Play(m_BmodelAnim);
         talkUIController.ShowNextBtn();
-        // A new handler is added on every line of dialogue and none is ever removed, so each press
-        // of next runs every handler added so far.
+        // A new handler is added on every line of dialogue; a press of next runs it once and
+        // TalkUIController clears it, so the next line adds its own.
         talkUIController.onNext += () =>
         {
             talkUIController.StopSound();

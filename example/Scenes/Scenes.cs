@@ -8,5 +8,10 @@ public static class Scenes
 		Prefabs.Register();
 		SceneManager.Register("StoryPage", StoryPageScene.Create);
 		SceneManager.Register("MapPage", MapPageScene.Create);
+		Level1Scene.Register();
+		Level2Scene.Register();
+		Level3Scene.Register();
+		Level4Scene.Register();
+		Level5Scene.Register();
 	}
 }

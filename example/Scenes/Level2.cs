@@ -1,0 +1,108 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The classroom (Level 2): the page with its particles; the classroom view (homework, pen, the book's
+/// collider with its `book`, the paper plane, the model); on the canvas the left tool bar (a background,
+/// then Tool1...Tool5), the top buttons, the progress button on the right and the next button above the
+/// top; the story view waiting off screen on the right, inactive, with its two girls and the talk UI.
+/// The pop-ups HouseWorkPopup, PenPopup and PlanePopup close through OnCloseUp.
+/// </summary>
+public static class Level2Scene
+{
+	public static void Register()
+	{
+		SceneManager.Register("Level2", Create);
+		Resources.RegisterPrefab("HouseWorkPopup", ToolPopup<HouseworkPopupCtr>("HouseWorkPopup"));
+		Resources.RegisterPrefab("PenPopup", ToolPopup<PenPopupCtr>("PenPopup"));
+		Resources.RegisterPrefab("PlanePopup", ToolPopup<PlanePopupCtr>("PlanePopup"));
+	}
+
+	static System.Func<GameObject> ToolPopup<T>(string name) where T : ToolPopupCtr
+	{
+		return () => {
+			T p = Build.Make<T>(name, "-checkViewLoaded");
+			Build.Button(p.container, "btnClose", p.OnCloseUp, 250, 350);
+			return p.gameObject;
+		};
+	}
+
+	public static void Create()
+	{
+		Transform canvas = Build.Scene();
+		ClassPagemanager m = Build.Make<ClassPagemanager>("ClassPagemanager");
+		ClassViewController v = Build.Fill(m.viewController);
+		ClassUIController ui = Build.Fill(m.uiController);
+		ClassStoryViewCtr s = Build.Fill(m.storyController);
+
+		// The view: each target is a sprite with a box collider.
+		v.housework.transform.localPosition = new Vector3(-1.2f, 1.5f, 0);
+		v.housework.transform.localScale = Vector3.one * 0.9f;
+		v.pen.transform.localPosition = new Vector3(1.5f, 1.5f, 0);
+		v.pen.transform.localScale = Vector3.one * 0.5f;
+		SpriteRenderer bookArea = Build.Add<SpriteRenderer>(v.transform, "bookArea", -1.2f, -1.5f);
+		Build.Add<SpriteRenderer>(bookArea.transform, "book").transform.localScale = Vector3.one * 0.5f;
+		v.planeAnim.transform.localPosition = new Vector3(1.5f, -1.5f, 0);
+		v.modelAnim.transform.localPosition = new Vector3(0.3f, -3.5f, 0);
+		Component[] targets = { v.housework, v.pen, bookArea, v.planeAnim, v.modelAnim };
+		foreach (Component t in targets)
+		{
+			t.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
+		}
+		v.planeAnim.gameObject.AddComponent<SpriteRenderer>();
+		v.modelAnim.gameObject.AddComponent<SpriteRenderer>();
+
+		// The UI: anchors at the left, right and top edges hold the bar and the buttons.
+		ui.transform.SetParent(canvas, false);
+		Transform left = Build.Child(ui.transform, "left", -Screen.width / 2f).transform;
+		Transform right = Build.Child(ui.transform, "right", Screen.width / 2f).transform;
+		Transform top = Build.Child(ui.transform, "top", 0, Screen.height / 2f).transform;
+		ui.firstBar.SetParent(left, false);
+		ui.firstBar.localPosition = new Vector3(-90, 0, 0);
+		Build.Add<Image>(ui.firstBar, "bg");
+		System.Action<CollisionTriggerTool>[] hovers = { v.OnHoverHouseWork, v.OnHoverPen, v.OnHoverBook, v.OnHoverPlane, v.OnHoverTalk };
+		for (int i = 0; i < hovers.Length; i++)
+		{
+			GameObject go = Build.Add<Image>(ui.firstBar, "Tool" + (i + 1), 0, 320 - 160 * i).gameObject;
+			go.AddComponent<UGUIDrag>();
+			CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
+			tool.colliders = new Collider2D[] { targets[i].GetComponent<Collider2D>() };
+			System.Action<CollisionTriggerTool> hover = hovers[i];
+			tool.onHoverCollisionsEvt.AddListener(() => hover(tool));
+		}
+		ui.btnHome.SetParent(top, false);
+		ui.btnHome.localPosition = new Vector3(-320, 60, 0);
+		ui.btnMoregame.SetParent(top, false);
+		ui.btnMoregame.localPosition = new Vector3(-200, 60, 0);
+		ui.btnStore.SetParent(top, false);
+		ui.btnStore.localPosition = new Vector3(-80, 60, 0);
+		ui.btnProgress.SetParent(right, false);
+		ui.btnProgress.localPosition = new Vector3(88, 400, 0);
+		ui.btnProgress.gameObject.AddComponent<Image>();
+		ui.btnProgress.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(() => ui.ShowChecklistPopup(ui.btnProgress));
+		ui.nextBtn.SetParent(top, false);
+		ui.nextBtn.localPosition = new Vector3(280, 55, 0);
+		ui.nextBtn.gameObject.AddComponent<Image>();
+		ui.nextBtn.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(ui.OnClickNext);
+
+		// The story: off screen on the right until it slides in; the talk UI waits hidden.
+		s.transform.localPosition = new Vector3(Screen.width / 100f, 0, 0);
+		s.elanieAnim.transform.localPosition = new Vector3(-1.2f, -1.5f, 0);
+		s.serenaAnim.transform.localPosition = new Vector3(1.2f, -1.5f, 0);
+		TalkUIController talk = s.talkUIController;
+		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
+		Build.Fill(talk);
+		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
+		talk.right.localPosition = new Vector3(1.2f, 1, 0);
+		talk.leftContent.transform.SetParent(talk.left, false);
+		talk.leftTxt.SetParent(talk.left, false);
+		talk.rightContent.transform.SetParent(talk.right, false);
+		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform, s.transform })
+		{
+			t.gameObject.SetActive(false);
+		}
+		m.gameObject.SetActive(true);
+		canvas.gameObject.SetActive(true);
+	}
+}

@@ -1,0 +1,152 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Level 4, the coffee shop: Serena (left) and Katie (right) behind the table with its cloth, flower and
+/// cake, the two cups c1 and c2 (each with its arrow) and the coffees that fill them, the photo flash and
+/// the phone's arrow, the talk UI; on the canvas the tool bar (Tool1 tablecloth, Tool2 flower, Tool3 cake,
+/// Tool4 coffee, Tool5 phone), the second bar with the two icon bars and the home, progress and next
+/// buttons. The pop-ups CakePopup and CoffeePopup are in Level4Popups.cs; ShotPopup2 is in ShotPopups.cs
+/// (registered with Level 3's).
+/// </summary>
+public static class Level4Scene
+{
+	public static void Register()
+	{
+		SceneManager.Register("Level4", Create);
+		Level4Popups.Register();
+	}
+
+	public static void Create()
+	{
+		Transform canvas = Build.Scene();
+		CoffeePageManager m = Build.Make<CoffeePageManager>("CoffeePageManager");
+		CoffeeUIController ui = Build.Fill(m.uiController);
+		CoffeeViewController v = Build.Fill(m.viewController);
+		ui.transform.SetParent(canvas, false);
+		Build.Add<Image>(ui.firstBar, "bg");
+		CollisionTriggerTool[] t = new CollisionTriggerTool[5];
+		for (int i = 0; i < t.Length; i++)
+		{
+			Image img = Build.Add<Image>(ui.firstBar, "Tool" + (i + 1), 0, 375 - 150 * i);
+			img.gameObject.AddComponent<UGUIDrag>();
+			t[i] = img.gameObject.AddComponent<CollisionTriggerTool>();
+		}
+		// The girls, and on the table its cloth, the flower and the cake: the targets of Tool5, Tool1...Tool3.
+		Collider2D serena = Target(v.serenaAnim, -1.6f, 0.8f, 1.6f, 3.2f);
+		Collider2D katie = Target(v.katieAnim, 1.6f, 0.8f, 1.6f, 3.2f);
+		t[0].colliders = new Collider2D[] { Target(v.tableCloth, 0.4f, -1.8f, 5, 1.6f) };
+		t[0].onHoverCollisionsEvt.AddListener(() => v.OnHoverTableCloth(t[0]));
+		t[1].colliders = new Collider2D[] { Target(v.flower, 0.4f, -0.5f, 0.8f, 1) };
+		t[1].onHoverCollisionsEvt.AddListener(() => v.OnHoverFlower(t[1]));
+		t[2].colliders = new Collider2D[] { Target(v.cake, 1.6f, -1.3f, 1, 0.8f) };
+		t[2].onHoverCollisionsEvt.AddListener(() => v.OnHoverCake(t[2]));
+		// Tool4: the empty cups; each filled coffee waits at its cup, scaled to nothing.
+		t[3].colliders = new Collider2D[] { Cup(v, "c1", -0.8f, v.coffee1), Cup(v, "c2", 0.8f, v.coffee2) };
+		t[3].onHoverCollisionsEvt.AddListener(() => v.OnHoverCoffeeCup(t[3]));
+		t[4].colliders = new Collider2D[] { serena, katie };
+		t[4].onHoverCollisionsEvt.AddListener(() => v.OnHoverPhone(t[4]));
+		v.phoneArraw.localPosition = new Vector3(-2.2f, -2.25f, 0);
+		v.glassLight = v.glassLight.gameObject.AddComponent<Image>().transform;
+		v.glassLight.SetParent(canvas, false);
+		v.glassLight.localScale = Vector3.one * 100;
+		v.glassLight.gameObject.SetActive(false);
+		Bars(ui, v);
+		Talk(v.talkUIController);
+		m.gameObject.SetActive(true);
+		canvas.gameObject.SetActive(true);
+	}
+
+	/// <summary>The sprite placed at x, y with a box collider of that size.</summary>
+	static Collider2D Target(Component c, float x, float y, float w, float h)
+	{
+		c.transform.localPosition = new Vector3(x, y, 0);
+		if (c.GetComponent<SpriteRenderer>() == null)
+		{
+			c.gameObject.AddComponent<SpriteRenderer>();
+		}
+		BoxCollider2D b = c.gameObject.AddComponent<BoxCollider2D>();
+		b.size = new Vector2(w, h);
+		return b;
+	}
+
+	static Collider2D Cup(CoffeeViewController v, string name, float x, SpriteRenderer coffee)
+	{
+		SpriteRenderer cup = Build.Add<SpriteRenderer>(v.transform, name, x, -1.5f);
+		Build.Add<SpriteRenderer>(cup.transform, "Arraw", 0, 0.7f);
+		coffee.transform.localPosition = cup.transform.localPosition;
+		coffee.transform.localScale = Vector3.zero;
+		BoxCollider2D b = cup.gameObject.AddComponent<BoxCollider2D>();
+		b.size = new Vector2(0.8f, 0.8f);
+		return b;
+	}
+
+	/// <summary>
+	/// The tool bar and the second bar (its scroll content and close button) at the left edge, the two icon
+	/// bars beside them, and the buttons at the top and right edges, where ShowUI slides them in.
+	/// </summary>
+	static void Bars(CoffeeUIController ui, CoffeeViewController v)
+	{
+		Transform left = Build.Child(ui.transform, "left", -384, 0).transform;
+		Transform top = Build.Child(ui.transform, "top", 0, 568).transform;
+		Transform right = Build.Child(ui.transform, "right", 384, 0).transform;
+		Place(left, ui.firstBar, -90, 0);
+		Place(left, ui.secondBar, -120, 0);
+		Place(top, ui.btnHome, -300, 60);
+		Place(top, ui.btnMoregame, 300, 60);
+		Place(top, ui.nextBtn, 0, 55);
+		Place(top, ui.btnStore, 300, -60);
+		Place(right, ui.btnProgress, 88, 380);
+		Transform view = Build.Child(Build.Child(ui.secondBar, "ScrollBar").transform, "Viewport").transform;
+		Build.Add<RectTransform>(view, "Content");
+		Build.Button(ui.secondBar, "btnCloseBar", ui.HideSecondBar, 0, -420);
+		ui.secondBar.gameObject.SetActive(false);
+		Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
+		Tap(ui.nextBtn, ui.OnClickNext);
+		ui.handTip.gameObject.AddComponent<Image>();
+		ui.handTip.gameObject.SetActive(false);
+		Icons(ui.tableClothIcons, "tablecloth", v.ChangeTableCloth);
+		Icons(ui.decoIcons, "decoration", v.ChangeFlower);
+	}
+
+	static void Place(Transform parent, Transform t, float x, float y)
+	{
+		t.SetParent(parent, false);
+		t.localPosition = new Vector3(x, y, 0);
+	}
+
+	static void Icons(RectTransform bar, string name, UnityEngine.Events.UnityAction<GameObject> change)
+	{
+		bar.sizeDelta = new Vector2(150, 600);
+		for (int i = 0; i < 3; i++)
+		{
+			ToolIconButton icon = Build.Add<Image>(bar, name + "_" + i, 0, 200 - 200 * i).gameObject.AddComponent<ToolIconButton>();
+			icon.onClick.AddListener(() => change(icon.gameObject));
+		}
+		bar.gameObject.SetActive(false);
+	}
+
+	/// <summary>An existing RectTransform made a button (image and UITouchScale).</summary>
+	static void Tap(RectTransform rt, UnityEngine.Events.UnityAction onUp)
+	{
+		rt.gameObject.AddComponent<Image>();
+		rt.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(onUp);
+	}
+
+	/// <summary>The talk UI, hidden: the two balloons with their texts and the next button.</summary>
+	static void Talk(TalkUIController talk)
+	{
+		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
+		Build.Fill(talk);
+		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
+		talk.right.localPosition = new Vector3(1.2f, 1, 0);
+		talk.leftContent.transform.SetParent(talk.left, false);
+		talk.leftTxt.SetParent(talk.left, false);
+		talk.rightContent.transform.SetParent(talk.right, false);
+		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform })
+		{
+			t.gameObject.SetActive(false);
+		}
+	}
+}
