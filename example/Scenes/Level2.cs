@@ -91,17 +91,8 @@ public static class Level2Scene
 		s.elanieAnim.transform.localPosition = new Vector3(-1.2f, -1.5f, 0);
 		s.serenaAnim.transform.localPosition = new Vector3(1.2f, -1.5f, 0);
 		TalkUIController talk = s.talkUIController;
-		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
-		Build.Fill(talk);
-		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
-		talk.right.localPosition = new Vector3(1.2f, 1, 0);
-		talk.leftContent.transform.SetParent(talk.left, false);
-		talk.leftTxt.SetParent(talk.left, false);
-		talk.rightContent.transform.SetParent(talk.right, false);
-		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform, s.transform })
-		{
-			t.gameObject.SetActive(false);
-		}
+		Prefabs.Talk(talk);
+		s.gameObject.SetActive(false);
 		m.gameObject.SetActive(true);
 		canvas.gameObject.SetActive(true);
 	}

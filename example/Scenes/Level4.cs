@@ -53,7 +53,7 @@ public static class Level4Scene
 		v.glassLight.localScale = Vector3.one * 100;
 		v.glassLight.gameObject.SetActive(false);
 		Bars(ui, v);
-		Talk(v.talkUIController);
+		Prefabs.Talk(v.talkUIController);
 		m.gameObject.SetActive(true);
 		canvas.gameObject.SetActive(true);
 	}
@@ -134,19 +134,4 @@ public static class Level4Scene
 		rt.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(onUp);
 	}
 
-	/// <summary>The talk UI, hidden: the two balloons with their texts and the next button.</summary>
-	static void Talk(TalkUIController talk)
-	{
-		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
-		Build.Fill(talk);
-		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
-		talk.right.localPosition = new Vector3(1.2f, 1, 0);
-		talk.leftContent.transform.SetParent(talk.left, false);
-		talk.leftTxt.SetParent(talk.left, false);
-		talk.rightContent.transform.SetParent(talk.right, false);
-		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform })
-		{
-			t.gameObject.SetActive(false);
-		}
-	}
 }

@@ -177,17 +177,7 @@ public static class Level5Scene
 
 		// The talk UI waits hidden; the story view's background comes from its preload.
 		TalkUIController talk = v.talkUIController;
-		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
-		Build.Fill(talk);
-		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
-		talk.right.localPosition = new Vector3(1.2f, 1, 0);
-		talk.leftContent.transform.SetParent(talk.left, false);
-		talk.leftTxt.SetParent(talk.left, false);
-		talk.rightContent.transform.SetParent(talk.right, false);
-		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform })
-		{
-			t.gameObject.SetActive(false);
-		}
+		Prefabs.Talk(talk);
 		SpaPageStoryController story = Build.Make<SpaPageStoryController>("SpaPageStoryController", "-talkUIController");
 		story.talkUIController = talk;
 		story.preLoadTextures = new BasePageManager.Asset[] { Asset(BasePageManager.AssetType.Sprite, "Level5/Dialog/bg.jpg") };

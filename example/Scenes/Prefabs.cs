@@ -21,6 +21,22 @@ public static class Prefabs
 	}
 
 	/// <summary>A full-screen image that takes every touch while it is up.</summary>
+	/// <summary>The talk UI, hidden: the two balloons with their texts and the next button.</summary>
+	public static void Talk(TalkUIController talk)
+	{
+		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
+		Build.Fill(talk);
+		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
+		talk.right.localPosition = new Vector3(1.2f, 1, 0);
+		talk.leftContent.transform.SetParent(talk.left, false);
+		talk.leftTxt.SetParent(talk.left, false);
+		talk.rightContent.transform.SetParent(talk.right, false);
+		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform })
+		{
+			t.gameObject.SetActive(false);
+		}
+	}
+
 	static GameObject BlockLayer2()
 	{
 		GameObject go = Build.Root("BlockLayer2");
