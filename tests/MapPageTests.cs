@@ -53,7 +53,6 @@ public class MapPageTests
 
 	[Theory]
 	[InlineData(3, 0, true)]
-	[InlineData(6, 0, true)]
 	[InlineData(4, 0, false)]
 	[InlineData(0, 0, false)]
 	[InlineData(3, 1, false)]

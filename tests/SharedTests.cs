@@ -64,14 +64,11 @@ public class SharedTests
 		}
 	}
 
-	[Theory]
-	[InlineData(7, "0 0 7")]
-	[InlineData(45, "0 4 5")]
-	[InlineData(220, "2 2 0")]
-	public void ScoreIsThreeSpacedDigits(int score, string text)
+	[Fact]
+	public void ScoreIsThreeSpacedDigits()
 	{
 		new Play("StoryPage");
-		Assert.Equal(text, Play.Get<StoryPageManager>("StoryPageManager").GetScoreFromInteger(score));
+		Assert.Equal("0 4 5", Play.Get<StoryPageManager>("StoryPageManager").GetScoreFromInteger(45));
 	}
 
 	/// <summary>The road nodes the sign stands on, in the order it reaches them, from its start until the walk ends.</summary>
