@@ -43,6 +43,32 @@ public static class Build
 	}
 
 	/// <summary>A root object carrying T, made inactive and filled (see Fill).</summary>
+	/// <summary>Moves c under parent, at (x, y) there.</summary>
+	public static void Place(Transform parent, Component c, float x, float y)
+	{
+		c.transform.SetParent(parent, false);
+		c.transform.localPosition = new Vector3(x, y, 0);
+	}
+
+	/// <summary>An existing RectTransform made a button (image and UITouchScale).</summary>
+	public static void Tap(RectTransform rt, UnityAction onUp)
+	{
+		rt.gameObject.AddComponent<Image>();
+		rt.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(onUp);
+	}
+
+	/// <summary>A hidden bar of three icons, name_0 … name_2 from the top, whose clicks hand change the icon.</summary>
+	public static void Icons(RectTransform bar, string name, UnityAction<GameObject> change)
+	{
+		bar.sizeDelta = new Vector2(150, 600);
+		for (int i = 0; i < 3; i++)
+		{
+			ToolIconButton icon = Add<Image>(bar, name + "_" + i, 0, 200 - 200 * i).gameObject.AddComponent<ToolIconButton>();
+			icon.onClick.AddListener(() => change(icon.gameObject));
+		}
+		bar.gameObject.SetActive(false);
+	}
+
 	public static T Make<T>(string name, params string[] spec) where T : Component
 	{
 		return Fill(Root(name).AddComponent<T>(), spec);

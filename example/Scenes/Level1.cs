@@ -18,10 +18,9 @@ public static class Level1Scene
 	public static void Register()
 	{
 		SceneManager.Register("Level1", Create);
-		Resources.RegisterPrefab("TimetablePopup", () => ToolPopup<TimetablePopupCtr>("TimetablePopup"));
-		Resources.RegisterPrefab("BagPopup", () => ToolPopup<BagPopupCtr>("BagPopup"));
-		Resources.RegisterPrefab("WatchPopup", () => ToolPopup<WatchPopupCtr>("WatchPopup"));
-		MakeupPopups.Register();
+		Resources.RegisterPrefab("TimetablePopup", () => Prefabs.ToolPopup<TimetablePopupCtr>("TimetablePopup"));
+		Resources.RegisterPrefab("BagPopup", () => Prefabs.ToolPopup<BagPopupCtr>("BagPopup"));
+		Resources.RegisterPrefab("WatchPopup", () => Prefabs.ToolPopup<WatchPopupCtr>("WatchPopup"));
 	}
 
 	public static void Create()
@@ -149,13 +148,5 @@ public static class Level1Scene
 		tool.colliders = new Collider2D[] { target.GetComponent<BoxCollider2D>() };
 		tool.onHoverCollisionsEvt.AddListener(() => onHover(tool));
 		return tool;
-	}
-
-	/// <summary>A pop-up a tool opens: its close button reports the tool's step (OnCloseUp).</summary>
-	static GameObject ToolPopup<T>(string name) where T : ToolPopupCtr
-	{
-		T p = Build.Make<T>(name, "-checkViewLoaded");
-		Build.Button(p.container, "btnClose", p.OnCloseUp, 250, 350);
-		return p.gameObject;
 	}
 }

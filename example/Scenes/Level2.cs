@@ -14,18 +14,9 @@ public static class Level2Scene
 	public static void Register()
 	{
 		SceneManager.Register("Level2", Create);
-		Resources.RegisterPrefab("HouseWorkPopup", ToolPopup<HouseworkPopupCtr>("HouseWorkPopup"));
-		Resources.RegisterPrefab("PenPopup", ToolPopup<PenPopupCtr>("PenPopup"));
-		Resources.RegisterPrefab("PlanePopup", ToolPopup<PlanePopupCtr>("PlanePopup"));
-	}
-
-	static System.Func<GameObject> ToolPopup<T>(string name) where T : ToolPopupCtr
-	{
-		return () => {
-			T p = Build.Make<T>(name, "-checkViewLoaded");
-			Build.Button(p.container, "btnClose", p.OnCloseUp, 250, 350);
-			return p.gameObject;
-		};
+		Resources.RegisterPrefab("HouseWorkPopup", () => Prefabs.ToolPopup<HouseworkPopupCtr>("HouseWorkPopup"));
+		Resources.RegisterPrefab("PenPopup", () => Prefabs.ToolPopup<PenPopupCtr>("PenPopup"));
+		Resources.RegisterPrefab("PlanePopup", () => Prefabs.ToolPopup<PlanePopupCtr>("PlanePopup"));
 	}
 
 	public static void Create()

@@ -15,8 +15,6 @@ public static class Level3Scene
 	public static void Register()
 	{
 		SceneManager.Register("Level3", Create);
-		ShotPopups.Register();
-		MakeupPopups.Register();
 	}
 
 	public static void Create()
@@ -55,22 +53,22 @@ public static class Level3Scene
 		Transform model = v.modelAnim.transform;
 		model.SetParent(v.container, false);
 		model.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(4.4f, 6.4f);
-		Place(v.s_Bhair, model, S, 1.5f);
-		Place(v.s_Fhair, model, S, 1.6f);
-		Place(v.k_hair, model, K, 1.6f);
-		Place(v.s_eyelash, model, S, 1.4f);
-		Place(v.k_eyelash, model, K, 1.4f);
-		Place(v.s_blusher, model, S, 1.2f);
-		Place(v.k_blusher, model, K, 1.2f);
-		Place(v.s_nacklace, model, S, 0.75f);
-		Place(v.k_necklace, model, K, 0.75f);
+		Build.Place(model, v.s_Bhair, S, 1.5f);
+		Build.Place(model, v.s_Fhair, S, 1.6f);
+		Build.Place(model, v.k_hair, K, 1.6f);
+		Build.Place(model, v.s_eyelash, S, 1.4f);
+		Build.Place(model, v.k_eyelash, K, 1.4f);
+		Build.Place(model, v.s_blusher, S, 1.2f);
+		Build.Place(model, v.k_blusher, K, 1.2f);
+		Build.Place(model, v.s_nacklace, S, 0.75f);
+		Build.Place(model, v.k_necklace, K, 0.75f);
 		v.s_nacklace.color = new Color(1, 1, 1, 0);
 		v.k_necklace.color = new Color(1, 1, 1, 0);
 		// The faces' canvases (eyeshadow, lipstick) that take the makeup pop-ups' paint.
 		RenderTexturePainter[] painters = { v.s_eyeShadow, v.s_lipstickCanvas, v.k_eyeShadow, v.k_lipstickCanvas };
 		for (int i = 0; i < painters.Length; i++)
 		{
-			Place(painters[i], model, i < 2 ? S : K, i % 2 == 0 ? 1.4f : 1.15f);
+			Build.Place(model, painters[i], i < 2 ? S : K, i % 2 == 0 ? 1.4f : 1.15f);
 			painters[i].transform.localScale = Vector3.one * 0.01f;
 			((RectTransform)painters[i].transform).sizeDelta = new Vector2(80, 40);
 			painters[i].canvasMat = new Material();
@@ -87,7 +85,7 @@ public static class Level3Scene
 			Cloth(model, "s_bottom", S, -1.8f), Cloth(model, "s_top", S, -0.1f) };
 		for (int i = 0; i < 4; i++)
 		{
-			Place(v.clothArraws[i], model, v.clothColliders[i].transform.localPosition.x + 0.8f, v.clothColliders[i].transform.localPosition.y);
+			Build.Place(model, v.clothArraws[i], v.clothColliders[i].transform.localPosition.x + 0.8f, v.clothColliders[i].transform.localPosition.y);
 			v.clothArraws[i].gameObject.SetActive(false);
 		}
 		t[2].colliders = new Collider2D[] { v.clothColliders[0] };
@@ -101,14 +99,8 @@ public static class Level3Scene
 		// Tool5: the phone, over the whole model.
 		t[5].colliders = new Collider2D[] { model.GetComponent<BoxCollider2D>() };
 		t[5].onHoverCollisionsEvt.AddListener(() => v.OnHoverPhone(t[5]));
-		Place(v.phoneArraw, v.container, -1.8f, -3.4f);
-		Place(v.shaden, v.container, 2.39f, 0);
-	}
-
-	static void Place(Component c, Transform parent, float x, float y)
-	{
-		c.transform.SetParent(parent, false);
-		c.transform.localPosition = new Vector3(x, y, 0);
+		Build.Place(v.container, v.phoneArraw, -1.8f, -3.4f);
+		Build.Place(v.container, v.shaden, 2.39f, 0);
 	}
 
 	static BoxCollider2D Box(Transform parent, string name, float x, float y, float w, float h)
@@ -144,36 +136,23 @@ public static class Level3Scene
 		Transform left = Build.Child(ui.transform, "left", -384, 0).transform;
 		Transform top = Build.Child(ui.transform, "top", 0, 568).transform;
 		Transform right = Build.Child(ui.transform, "right", 384, 0).transform;
-		Place(ui.firstBar, left, -90, 0);
-		Place(ui.secondBar, left, -120, 0);
-		Place(ui.btnHome, top, -300, 60);
-		Place(ui.btnMoregame, top, 300, 60);
-		Place(ui.nextBtn, top, 0, 55);
-		Place(ui.btnProgress, right, 88, 380);
+		Build.Place(left, ui.firstBar, -90, 0);
+		Build.Place(left, ui.secondBar, -120, 0);
+		Build.Place(top, ui.btnHome, -300, 60);
+		Build.Place(top, ui.btnMoregame, 300, 60);
+		Build.Place(top, ui.nextBtn, 0, 55);
+		Build.Place(right, ui.btnProgress, 88, 380);
 		Transform view = Build.Child(Build.Child(ui.secondBar, "ScrollBar").transform, "Viewport").transform;
 		Build.Add<RectTransform>(view, "Content");
 		Build.Button(ui.secondBar, "btnCloseBar", ui.HideSecondBar, 0, -420);
 		ui.secondBar.gameObject.SetActive(false);
-		Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
-		Tap(ui.nextBtn, ui.OnClickNext);
+		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
+		Build.Tap(ui.nextBtn, ui.OnClickNext);
 		string[] bars = { "kTop", "kBottom", "sTop", "sBottom" };
 		RectTransform[] icons = { ui.kTopIcons, ui.kBottomIcons, ui.sTopIcons, ui.sBottomIcons };
 		for (int b = 0; b < icons.Length; b++)
 		{
-			icons[b].sizeDelta = new Vector2(150, 600);
-			for (int i = 0; i < 3; i++)
-			{
-				ToolIconButton icon = Build.Add<Image>(icons[b], bars[b] + "_" + i, 0, 200 - 200 * i).gameObject.AddComponent<ToolIconButton>();
-				icon.onClick.AddListener(() => v.ChangeCloth(icon.gameObject));
-			}
-			icons[b].gameObject.SetActive(false);
+			Build.Icons(icons[b], bars[b], v.ChangeCloth);
 		}
-	}
-
-	/// <summary>An existing RectTransform made a button (image and UITouchScale).</summary>
-	static void Tap(RectTransform rt, UnityEngine.Events.UnityAction onUp)
-	{
-		rt.gameObject.AddComponent<Image>();
-		rt.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(onUp);
 	}
 }

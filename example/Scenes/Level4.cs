@@ -91,47 +91,22 @@ public static class Level4Scene
 		Transform left = Build.Child(ui.transform, "left", -384, 0).transform;
 		Transform top = Build.Child(ui.transform, "top", 0, 568).transform;
 		Transform right = Build.Child(ui.transform, "right", 384, 0).transform;
-		Place(left, ui.firstBar, -90, 0);
-		Place(left, ui.secondBar, -120, 0);
-		Place(top, ui.btnHome, -300, 60);
-		Place(top, ui.btnMoregame, 300, 60);
-		Place(top, ui.nextBtn, 0, 55);
-		Place(top, ui.btnStore, 300, -60);
-		Place(right, ui.btnProgress, 88, 380);
+		Build.Place(left, ui.firstBar, -90, 0);
+		Build.Place(left, ui.secondBar, -120, 0);
+		Build.Place(top, ui.btnHome, -300, 60);
+		Build.Place(top, ui.btnMoregame, 300, 60);
+		Build.Place(top, ui.nextBtn, 0, 55);
+		Build.Place(top, ui.btnStore, 300, -60);
+		Build.Place(right, ui.btnProgress, 88, 380);
 		Transform view = Build.Child(Build.Child(ui.secondBar, "ScrollBar").transform, "Viewport").transform;
 		Build.Add<RectTransform>(view, "Content");
 		Build.Button(ui.secondBar, "btnCloseBar", ui.HideSecondBar, 0, -420);
 		ui.secondBar.gameObject.SetActive(false);
-		Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
-		Tap(ui.nextBtn, ui.OnClickNext);
+		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
+		Build.Tap(ui.nextBtn, ui.OnClickNext);
 		ui.handTip.gameObject.AddComponent<Image>();
 		ui.handTip.gameObject.SetActive(false);
-		Icons(ui.tableClothIcons, "tablecloth", v.ChangeTableCloth);
-		Icons(ui.decoIcons, "decoration", v.ChangeFlower);
+		Build.Icons(ui.tableClothIcons, "tablecloth", v.ChangeTableCloth);
+		Build.Icons(ui.decoIcons, "decoration", v.ChangeFlower);
 	}
-
-	static void Place(Transform parent, Transform t, float x, float y)
-	{
-		t.SetParent(parent, false);
-		t.localPosition = new Vector3(x, y, 0);
-	}
-
-	static void Icons(RectTransform bar, string name, UnityEngine.Events.UnityAction<GameObject> change)
-	{
-		bar.sizeDelta = new Vector2(150, 600);
-		for (int i = 0; i < 3; i++)
-		{
-			ToolIconButton icon = Build.Add<Image>(bar, name + "_" + i, 0, 200 - 200 * i).gameObject.AddComponent<ToolIconButton>();
-			icon.onClick.AddListener(() => change(icon.gameObject));
-		}
-		bar.gameObject.SetActive(false);
-	}
-
-	/// <summary>An existing RectTransform made a button (image and UITouchScale).</summary>
-	static void Tap(RectTransform rt, UnityEngine.Events.UnityAction onUp)
-	{
-		rt.gameObject.AddComponent<Image>();
-		rt.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(onUp);
-	}
-
 }

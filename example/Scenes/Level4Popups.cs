@@ -22,11 +22,11 @@ public static class Level4Popups
 	{
 		CakePopup p = Build.Make<CakePopup>("CakePopup", "-checkViewLoaded", "-closeBtn");
 		Transform c = p.container;
-		Place(c, p.shaden, 0, -200);
+		Build.Place(c, p.shaden, 0, -200);
 		p.shaden.color = new Color(1, 1, 1, 0);
-		Place(c, p.topParts, 0, 250);
-		Place(c, p.bottomPartsPoints, 0, -200);
-		Place(c, p.handTip, 0, 0);
+		Build.Place(c, p.topParts, 0, 250);
+		Build.Place(c, p.bottomPartsPoints, 0, -200);
+		Build.Place(c, p.handTip, 0, 0);
 		p.handTip.gameObject.AddComponent<Image>();
 		p.handTip.gameObject.SetActive(false);
 		p.closeBtn = Build.Button(c, "closeBtn", p.Close, 250, 400);
@@ -59,19 +59,19 @@ public static class Level4Popups
 		p.HandTip = Img(p.HandTip);
 		// The mixing cup: its image with the powder, the water, part1 (the spoon's and kettle's target,
 		// holding the mixed coffee) and part2 (the sugar); its candy collider; its pour.
-		Place(c, p.mixTool, -127, 0);
+		Build.Place(c, p.mixTool, -127, 0);
 		Transform image = Build.Child(p.mixTool, "image").transform;
-		Place(image, p.coffeeFen, 0, 0);
-		Place(image, p.water, 0, -20);
+		Build.Place(image, p.coffeeFen, 0, 0);
+		Build.Place(image, p.water, 0, -20);
 		BoxCollider2D part1 = Build.Add<Image>(image, "part1").gameObject.AddComponent<BoxCollider2D>();
 		part1.size = new Vector2(200, 200);
 		Image mixed = Build.Add<Image>(part1.transform, "coffee");
 		Image sugar = Build.Add<Image>(image, "part2");
-		Place(p.mixTool, p.mixCupCollider, 0, 0);
+		Build.Place(p.mixTool, p.mixCupCollider, 0, 0);
 		p.mixCupCollider.size = new Vector2(200, 250);
 		p.mixCupCollider.gameObject.layer = CupLayer;
 		p.masklayer = 1 << CupLayer;
-		Place(p.mixTool, p.coffeeParticle, 0, 100);
+		Build.Place(p.mixTool, p.coffeeParticle, 0, 100);
 		foreach (Image i in new Image[] { p.coffeeFen, p.water, mixed, sugar, p.coffee, p.milk })
 		{
 			i.color = new Color(1, 1, 1, 0);
@@ -80,19 +80,19 @@ public static class Level4Popups
 		CollisionTriggerTool mix = p.mixTool.gameObject.AddComponent<CollisionTriggerTool>();
 		mix.enabled = false;
 		// The milk cup, off the left edge until the stirring is done.
-		Place(c, p.coffeeCup, -600, -190);
+		Build.Place(c, p.coffeeCup, -600, -190);
 		BoxCollider2D milkCup = p.coffeeCup.gameObject.AddComponent<BoxCollider2D>();
 		milkCup.size = new Vector2(200, 200);
-		Place(p.coffeeCup, p.coffee, 0, 0);
-		Place(p.coffeeCup, p.milk, 0, 40);
+		Build.Place(p.coffeeCup, p.coffee, 0, 0);
+		Build.Place(p.coffeeCup, p.milk, 0, 40);
 		mix.colliders = new Collider2D[] { milkCup };
 		mix.onHoverCollisionsEvt.AddListener(() => p.OnHoverCoffeeCup(mix));
 		// The spoon and the coffee box, the kettle and the candy jar wait off the right edge.
-		Place(c, p.coffeeBox, 200, -150);
+		Build.Place(c, p.coffeeBox, 200, -150);
 		BoxCollider2D box = p.coffeeBox.gameObject.AddComponent<BoxCollider2D>();
 		box.size = new Vector2(160, 160);
 		CollisionTriggerTool spoon = Tool(c, p.spoon, 600, 150);
-		Place(p.spoon, p.spoonCoffee, 0, 0);
+		Build.Place(p.spoon, p.spoonCoffee, 0, 0);
 		p.spoonCoffee.localScale = Vector3.zero;
 		spoon.colliders = new Collider2D[] { box, part1 };
 		spoon.onHoverCollisionsEvt.AddListener(() => p.OnHoverCoffeeBox(spoon));
@@ -101,22 +101,22 @@ public static class Level4Popups
 		CollisionTriggerTool kettle = Tool(c, p.kettle, 600, 100);
 		kettle.colliders = new Collider2D[] { part1 };
 		kettle.onHoverCollisionsEvt.AddListener(() => p.OnHoverKettle(kettle));
-		Place(p.kettle, p.waterParticle, -60, 40);
+		Build.Place(p.kettle, p.waterParticle, -60, 40);
 		p.waterParticle.gameObject.SetActive(false);
 		p.coffeeParticle.gameObject.SetActive(false);
-		Place(c, p.candys, 600, -220);
+		Build.Place(c, p.candys, 600, -220);
 		p.candys.gameObject.AddComponent<UITouchScale>().onTouchDown.AddListener(p.OnDownCandys);
-		Place(c, p.candy, 0, 0);
+		Build.Place(c, p.candy, 0, 0);
 		p.candy.transform.localScale = Vector3.zero;
 		// The phone tip, the stirring's progress bar, the hand tip and the close button.
-		Place(c, p.phoneTip, 0, 350);
+		Build.Place(c, p.phoneTip, 0, 350);
 		p.phoneTip.gameObject.AddComponent<Animator>();
 		p.phoneTip.localScale = Vector3.zero;
-		Place(c, p.proBar, 0, 450);
+		Build.Place(c, p.proBar, 0, 450);
 		Build.Fill(p.proBar).fill = Img(p.proBar.fill);
-		Place(p.proBar.transform, p.proBar.fill, -150, 0);
+		Build.Place(p.proBar.transform, p.proBar.fill, -150, 0);
 		p.proBar.gameObject.SetActive(false);
-		Place(c, p.HandTip, 0, 0);
+		Build.Place(c, p.HandTip, 0, 0);
 		p.HandTip.gameObject.SetActive(false);
 		Build.Button(c, "btnClose", p.OnClose, 250, 450);
 		return p.gameObject;
@@ -124,7 +124,7 @@ public static class Level4Popups
 
 	static CollisionTriggerTool Tool(Transform c, Transform t, float x, float y)
 	{
-		Place(c, t, x, y);
+		Build.Place(c, t, x, y);
 		t.gameObject.AddComponent<UGUIDrag>();
 		return t.gameObject.AddComponent<CollisionTriggerTool>();
 	}
@@ -132,11 +132,5 @@ public static class Level4Popups
 	static Transform Img(Transform t)
 	{
 		return t.gameObject.AddComponent<Image>().transform;
-	}
-
-	static void Place(Transform parent, Component c, float x, float y)
-	{
-		c.transform.SetParent(parent, false);
-		c.transform.localPosition = new Vector3(x, y, 0);
 	}
 }

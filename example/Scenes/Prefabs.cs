@@ -54,6 +54,14 @@ public static class Prefabs
 	}
 
 	/// <summary>A pop-up: its mask, the container that animates in, and what the caller adds into it.</summary>
+	/// <summary>A pop-up a tool opens: its close button reports the tool's step (OnCloseUp).</summary>
+	public static GameObject ToolPopup<T>(string name) where T : ToolPopupCtr
+	{
+		T p = Popup<T>(name);
+		Build.Button(p.container, "btnClose", p.OnCloseUp, 250, 350);
+		return p.gameObject;
+	}
+
 	static T Popup<T>(string name, params string[] spec) where T : BasePopUp
 	{
 		string[] all = new string[spec.Length + 1];

@@ -6,6 +6,8 @@ public static class Scenes
 	public static void RegisterAll()
 	{
 		Prefabs.Register();
+		MakeupPopups.Register();
+		ShotPopups.Register();
 		SceneManager.Register("StoryPage", StoryPageScene.Create);
 		SceneManager.Register("MapPage", MapPageScene.Create);
 		Level1Scene.Register();
