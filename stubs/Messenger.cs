@@ -28,4 +28,10 @@ public static class Messenger
 		Callback current;
 		if (s_listeners.TryGetValue(eventType, out current)) current();
 	}
+
+	// The engine forgets every listener on its reset (tests).
+	internal static void Clear()
+	{
+		s_listeners.Clear();
+	}
 }

@@ -78,6 +78,7 @@ namespace UnityEngine
 			Random.Reseed();
 			Time.frameCount = 0;
 			DG.Tweening.DOTween.ResetAll();
+			Messenger.Clear();
 		}
 
 		static void Forget(GameObject go)
