@@ -25,15 +25,12 @@ public class PluginManager
 	public readonly SharePlugin sharePlugin;
 	public readonly InternalSDK internalSDk = new InternalSDK();
 
-	bool m_adRemoved;
 	bool m_permissionDenied;
 
 	PluginManager() { sharePlugin = new SharePlugin(this); }
 
-	// Nothing is bought here: false unless a test sets it.
-	public bool IsAdRemovedByIAP { get { return m_adRemoved; } }
-
-	public void SetAdRemovedByIAPForTest(bool removed) { m_adRemoved = removed; }
+	// Nothing is bought here: ads are never removed by a purchase.
+	public bool IsAdRemovedByIAP { get { return false; } }
 
 	public void SetPermissionDeniedForTest(bool denied) { m_permissionDenied = denied; }
 
