@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
-		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetTexture(string name, Texture value) { m_Textures[name] = value; }
 		public Texture GetTexture(string name) { Texture t; return m_Textures.TryGetValue(name, out t) ? t : null; }
 	}

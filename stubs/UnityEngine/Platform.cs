@@ -89,8 +89,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Engine.Log("warning: " + message); }
-		public static void LogError(object message) { Engine.Log("error: " + message); }
 	}
 
 	public struct LayerMask
