@@ -43,6 +43,22 @@ public static class Build
 	}
 
 	/// <summary>A root object carrying T, made inactive and filled (see Fill).</summary>
+	/// <summary>The anchors at the left, top and right screen edges under a level's UI, where ShowUI slides things in.</summary>
+	public static void Edges(Transform ui, out Transform left, out Transform top, out Transform right)
+	{
+		left = Child(ui, "left", -Screen.width / 2f).transform;
+		top = Child(ui, "top", 0, Screen.height / 2f).transform;
+		right = Child(ui, "right", Screen.width / 2f).transform;
+	}
+
+	/// <summary>A level's hidden second bar: the ScrollBar/Viewport/Content its icons go in, and its close button.</summary>
+	public static void SecondBar(RectTransform bar, UnityAction hide, float closeY)
+	{
+		Add<RectTransform>(Child(Child(bar, "ScrollBar").transform, "Viewport").transform, "Content");
+		Button(bar, "btnCloseBar", hide, 0, closeY);
+		bar.gameObject.SetActive(false);
+	}
+
 	/// <summary>Moves c under parent, at (x, y) there.</summary>
 	public static void Place(Transform parent, Component c, float x, float y)
 	{

@@ -77,10 +77,8 @@ public static class Level1Scene
 		makeup.onToolEnd.AddListener(v.ZoomIn);
 
 		// The second bar, and the locker icons it takes (icon locker_N shows locker N+1).
-		Build.Child(Build.Child(Build.Child(ui.secondBar, "ScrollBar").transform, "Viewport").transform, "Content").AddComponent<RectTransform>();
 		ui.secondBar.anchoredPosition = new Vector2(-120, 0);
-		Build.Button(ui.secondBar, "btnCloseBar", ui.HideSecondBar, 0, -480);
-		ui.secondBar.gameObject.SetActive(false);
+		Build.SecondBar(ui.secondBar, ui.HideSecondBar, -480);
 		ui.lockerIcons.sizeDelta = new Vector2(150, 800);
 		for (int i = 0; i < 4; i++)
 		{

@@ -46,9 +46,8 @@ public static class Level2Scene
 
 		// The UI: anchors at the left, right and top edges hold the bar and the buttons.
 		ui.transform.SetParent(canvas, false);
-		Transform left = Build.Child(ui.transform, "left", -Screen.width / 2f).transform;
-		Transform right = Build.Child(ui.transform, "right", Screen.width / 2f).transform;
-		Transform top = Build.Child(ui.transform, "top", 0, Screen.height / 2f).transform;
+		Transform left, top, right;
+		Build.Edges(ui.transform, out left, out top, out right);
 		ui.firstBar.SetParent(left, false);
 		ui.firstBar.localPosition = new Vector3(-90, 0, 0);
 		Build.Add<Image>(ui.firstBar, "bg");

@@ -133,19 +133,15 @@ public static class Level3Scene
 	/// </summary>
 	static void Bars(DressupUIController ui, DressupViewController v)
 	{
-		Transform left = Build.Child(ui.transform, "left", -384, 0).transform;
-		Transform top = Build.Child(ui.transform, "top", 0, 568).transform;
-		Transform right = Build.Child(ui.transform, "right", 384, 0).transform;
+		Transform left, top, right;
+		Build.Edges(ui.transform, out left, out top, out right);
 		Build.Place(left, ui.firstBar, -90, 0);
 		Build.Place(left, ui.secondBar, -120, 0);
 		Build.Place(top, ui.btnHome, -300, 60);
 		Build.Place(top, ui.btnMoregame, 300, 60);
 		Build.Place(top, ui.nextBtn, 0, 55);
 		Build.Place(right, ui.btnProgress, 88, 380);
-		Transform view = Build.Child(Build.Child(ui.secondBar, "ScrollBar").transform, "Viewport").transform;
-		Build.Add<RectTransform>(view, "Content");
-		Build.Button(ui.secondBar, "btnCloseBar", ui.HideSecondBar, 0, -420);
-		ui.secondBar.gameObject.SetActive(false);
+		Build.SecondBar(ui.secondBar, ui.HideSecondBar, -420);
 		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
 		Build.Tap(ui.nextBtn, ui.OnClickNext);
 		string[] bars = { "kTop", "kBottom", "sTop", "sBottom" };
