@@ -97,10 +97,10 @@ public static class Driver
 		Input.SetMouse(new Vector3(p.x, p.y, 0), pressed);
 	}
 
-	/// <summary>A sprite touch: press and release on the point over a few frames.</summary>
+	/// <summary>A sprite touch, where a finger reaches (see Reaches): press and release on the point over a few frames.</summary>
 	static void Tap(GameObject go)
 	{
-		if (go == null)
+		if (go == null || !Reaches("tap", go))
 		{
 			return;
 		}
@@ -113,12 +113,35 @@ public static class Driver
 		Frames(2);
 	}
 
+	/// <summary>The open pop-up drawn last on the canvas, whose mask takes every touch outside it (null when none).</summary>
+	static BasePopUp TopPopup()
+	{
+		GameObject canvas = GameObject.FindGameObjectWithTag("Canvas");
+		for (int i = canvas == null ? -1 : canvas.transform.childCount - 1; i >= 0; i--)
+		{
+			BasePopUp p = canvas.transform.GetChild(i).GetComponent<BasePopUp>();
+			if (p != null && p.gameObject.activeInHierarchy && p.mask != null && p.mask.raycastTarget)
+			{
+				return p;
+			}
+		}
+		return null;
+	}
+
 	/// <summary>
-	/// Whether a UI pointer reaches the object, as the canvas raycast decides: no block layer covers it, its
+	/// Whether a UI pointer reaches the object, as the canvas raycast decides: it is on the screen and not
+	/// scaled to nothing, no block layer covers it, it is under the topmost open pop-up if one is up, its
 	/// raycast filters pass and one of its graphics (if it has any) takes rays.
 	/// </summary>
 	static bool Reaches(string cmd, GameObject go)
 	{
+		Vector2 p = ScreenPoint(go);
+		Vector3 s = go.transform.lossyScale;
+		if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height || s.x == 0 || s.y == 0)
+		{
+			Engine.Log(cmd + " " + go.name + ": " + (s.x == 0 || s.y == 0 ? "scaled to nothing" : "off the screen"));
+			return false;
+		}
 		Blockers.RemoveAll(b => b == null);
 		foreach (GameObject b in Blockers)
 		{
@@ -128,9 +151,15 @@ public static class Driver
 				return false;
 			}
 		}
+		BasePopUp top = TopPopup();
+		if (top != null && !Under(go.transform, top.transform))
+		{
+			Engine.Log(cmd + " " + go.name + ": under the pop-up " + top.name);
+			return false;
+		}
 		foreach (ICanvasRaycastFilter f in go.GetComponents<ICanvasRaycastFilter>())
 		{
-			if (!f.IsRaycastLocationValid(ScreenPoint(go), Camera.main))
+			if (!f.IsRaycastLocationValid(p, Camera.main))
 			{
 				Engine.Log(cmd + " " + go.name + ": not a raycast target now");
 				return false;

@@ -29,7 +29,7 @@ public static class Level4Popups
 		Build.Place(c, p.handTip, 0, 0);
 		p.handTip.gameObject.AddComponent<Image>();
 		p.handTip.gameObject.SetActive(false);
-		p.closeBtn = Build.Button(c, "closeBtn", p.Close, 250, 400);
+		p.closeBtn = Prefabs.Close(p, p.Close, 250, 400, "closeBtn");
 		string[] names = { "tier1", "tier2", "topper" };
 		float[] from = { -200, 200, 0 }, y = { -60, 20, 90 }, h = { 200, 160, 200 };
 		for (int i = 0; i < names.Length; i++)
@@ -118,7 +118,7 @@ public static class Level4Popups
 		p.proBar.gameObject.SetActive(false);
 		Build.Place(c, p.HandTip, 0, 0);
 		p.HandTip.gameObject.SetActive(false);
-		Build.Button(c, "btnClose", p.OnClose, 250, 450);
+		Prefabs.Close(p, p.OnClose, 250, 450);
 		return p.gameObject;
 	}
 

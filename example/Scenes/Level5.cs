@@ -24,7 +24,7 @@ public static class Level5Scene
 	static GameObject Photo()
 	{
 		PhotoPopupCtr p = Build.Make<PhotoPopupCtr>("PhotoPopup", "-checkViewLoaded");
-		Build.Button(p.container, "btnClose", p.OnCloseUp, 250, 350);
+		Prefabs.Close(p, p.OnCloseUp, 250, 350);
 		return p.gameObject;
 	}
 

@@ -82,6 +82,6 @@ public static class MakeupPopups
 			}
 		}
 		Build.Button(p.container, "btnReset", reset, -250, 450);
-		Build.Button(p.container, "btnClose", p.Close, 250, 450);
+		Prefabs.Close(p, p.Close, 250, 450);
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -58,8 +59,16 @@ public static class Prefabs
 	public static GameObject ToolPopup<T>(string name) where T : ToolPopupCtr
 	{
 		T p = Popup<T>(name);
-		Build.Button(p.container, "btnClose", p.OnCloseUp, 250, 350);
+		Close(p, p.OnCloseUp, 250, 350);
 		return p.gameObject;
+	}
+
+	/// <summary>A pop-up's close button; its image takes touches only once the pop-up has shown (animDisables).</summary>
+	public static UITouchScale Close(BasePopUp p, UnityAction onUp, float x, float y, string name = "btnClose")
+	{
+		UITouchScale b = Build.Button(p.container, name, onUp, x, y);
+		p.animDisables = new Graphic[] { b.GetComponent<Image>() };
+		return b;
 	}
 
 	static T Popup<T>(string name, params string[] spec) where T : BasePopUp
@@ -97,7 +106,7 @@ public static class Prefabs
 	{
 		RateUsPopUp2 p = Popup<RateUsPopUp2>("RateUsPopUp2");
 		Build.Button(p.container, "btnRate", p.OnRateUp, -120, -200);
-		Build.Button(p.container, "btnClose", p.Close, 120, -200);
+		Close(p, p.Close, 120, -200);
 		return p.gameObject;
 	}
 
@@ -109,14 +118,14 @@ public static class Prefabs
 			p.marks[i].transform.SetParent(p.container, false);
 			p.marks[i].transform.localPosition = new Vector3(0, 200 - 100 * i, 0);
 		}
-		Build.Button(p.container, "btnClose", p.Close, 250, 350);
+		Close(p, p.Close, 250, 350);
 		return p.gameObject;
 	}
 
 	static GameObject Iap(string name)
 	{
 		IapPopUp p = Popup<IapPopUp>(name);
-		Build.Button(p.container, "btnClose", p.Close, 250, 350);
+		Close(p, p.Close, 250, 350);
 		return p.gameObject;
 	}
 

@@ -18,7 +18,7 @@ public static class ShotPopups
 		ShotPopupCtr p = Build.Make<ShotPopupCtr>(name, "-checkViewLoaded");
 		p.image.transform.SetParent(p.container, false);
 		Build.Button(p.container, "btnDownload", p.OnDownload, -150, -450);
-		Build.Button(p.container, "btnClose", p.OnCloseUp, 150, -450);
+		Prefabs.Close(p, p.OnCloseUp, 150, -450);
 		return p.gameObject;
 	}
 }

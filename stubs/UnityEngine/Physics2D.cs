@@ -17,13 +17,14 @@ namespace UnityEngine
 		public Vector2 offset { get; set; }
 
 		// Centre = position + offset scaled by the lossy scale; half extents = size * |lossy scale| / 2.
+		// A box of zero width or height contains no point.
 		internal override bool OverlapPoint(Vector2 point)
 		{
 			Vector3 p = transform.position;
 			Vector3 s = transform.lossyScale;
 			float cx = p.x + offset.x * s.x, cy = p.y + offset.y * s.y;
-			return Math.Abs(point.x - cx) <= size.x * Math.Abs(s.x) / 2f
-				&& Math.Abs(point.y - cy) <= size.y * Math.Abs(s.y) / 2f;
+			float hx = size.x * Math.Abs(s.x) / 2f, hy = size.y * Math.Abs(s.y) / 2f;
+			return hx > 0 && hy > 0 && Math.Abs(point.x - cx) <= hx && Math.Abs(point.y - cy) <= hy;
 		}
 	}
 
