@@ -54,11 +54,24 @@ public static class Driver
 		}
 	}
 
-	/// <summary>The first active object of that name (null, and a line saying so, when there is none).</summary>
+	/// <summary>The first active object of that name, or PARENT/CHILD: the active child under the first active PARENT.</summary>
+	static GameObject Lookup(string name)
+	{
+		int slash = name.IndexOf('/');
+		GameObject go = GameObject.Find(slash < 0 ? name : name.Substring(0, slash));
+		if (go != null && slash >= 0)
+		{
+			Transform t = go.transform.Find(name.Substring(slash + 1));
+			go = t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+		}
+		return go;
+	}
+
+	/// <summary>The object the name gives (see Lookup; null, and a line saying so, when there is none).</summary>
 	static GameObject Find(string[] a, int i)
 	{
 		string name = a.Length > i ? a[i] : "";
-		GameObject go = GameObject.Find(name);
+		GameObject go = Lookup(name);
 		if (go == null)
 		{
 			Engine.Log(a[0] + ": no active object named '" + name + "'");
@@ -314,7 +327,7 @@ public static class Driver
 	/// <summary>One line: active state, position, scale, colour and sprite, texture or text.</summary>
 	static void Show(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Lookup(name);
 		if (go == null)
 		{
 			Engine.Log("show: no active object named '" + name + "'");

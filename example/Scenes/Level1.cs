@@ -62,9 +62,11 @@ public static class Level1Scene
 		v.katieAnim.transform.localPosition = new Vector3(5, -0.5f, 0);
 		v.katieAnim.gameObject.AddComponent<SpriteRenderer>();
 
-		// The first bar: its backing (child 0), then the five tools.
+		// The first bar, off the left edge until ShowUI slides it in: its backing (child 0), then the five tools.
 		ui.transform.SetParent(canvas, false);
-		ui.firstBar.anchoredPosition = new Vector2(-90, 0);
+		Transform left, top, right;
+		Build.Edges(ui.transform, out left, out top, out right);
+		Build.Place(left, ui.firstBar, -90, 0);
 		Build.Add<Image>(ui.firstBar, "barBg");
 		Transform[] targets = { v.locker.transform, v.timetable, face, bagSpot, wristSpot };
 		UnityAction<CollisionTriggerTool>[] hovers = { v.OnHoverLocker, v.OnHoverTimeTable, v.OnHoverMakeUp, v.OnHoverBag, v.OnHoverWatch };
@@ -77,7 +79,7 @@ public static class Level1Scene
 		makeup.onToolEnd.AddListener(v.ZoomIn);
 
 		// The second bar, and the locker icons it takes (icon locker_N shows locker N+1).
-		ui.secondBar.anchoredPosition = new Vector2(-120, 0);
+		Build.Place(left, ui.secondBar, -120, 0);
 		Build.SecondBar(ui.secondBar, ui.HideSecondBar, -480);
 		ui.lockerIcons.sizeDelta = new Vector2(150, 800);
 		for (int i = 0; i < 4; i++)
@@ -88,15 +90,13 @@ public static class Level1Scene
 		ui.lockerIcons.gameObject.SetActive(false);
 
 		// The buttons: corners above the top, progress off the right, next above until all steps are done.
-		ui.btnMoregame.localPosition = new Vector3(-300, 640, 0);
-		ui.btnHome.localPosition = new Vector3(-180, 640, 0);
-		ui.btnStore.localPosition = new Vector3(300, 640, 0);
-		ui.btnProgress.localPosition = new Vector3(100, 400, 0);
-		ui.btnProgress.gameObject.AddComponent<Image>();
-		ui.btnProgress.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(() => ui.ShowChecklistPopup(ui.btnProgress));
-		ui.nextBtn.localPosition = new Vector3(250, 55, 0);
-		ui.nextBtn.gameObject.AddComponent<Image>();
-		ui.nextBtn.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(ui.OnClickNext);
+		Build.Place(top, ui.btnMoregame, -300, 60);
+		Build.Place(top, ui.btnHome, -180, 60);
+		Build.Place(top, ui.btnStore, 300, 60);
+		Build.Place(right, ui.btnProgress, 88, 400);
+		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
+		Build.Place(top, ui.nextBtn, 250, 55);
+		Build.Tap(ui.nextBtn, ui.OnClickNext);
 		ui.handTip.gameObject.SetActive(false);
 
 		// The phone: off the right edge until it rings; dragged onto Serena it starts the talk.

@@ -42,8 +42,9 @@ public static class Level4Scene
 		t[1].onHoverCollisionsEvt.AddListener(() => v.OnHoverFlower(t[1]));
 		t[2].colliders = new Collider2D[] { Target(v.cake, 1.6f, -1.3f, 1, 0.8f) };
 		t[2].onHoverCollisionsEvt.AddListener(() => v.OnHoverCake(t[2]));
-		// Tool4: the empty cups; each filled coffee waits at its cup, scaled to nothing.
-		t[3].colliders = new Collider2D[] { Cup(v, "c1", -0.8f, v.coffee1), Cup(v, "c2", 0.8f, v.coffee2) };
+		// Tool4: the empty cups; each filled coffee waits at its cup, scaled to nothing. The first sits lower,
+		// off the tool's straight path to the second.
+		t[3].colliders = new Collider2D[] { Cup(v, "c1", -0.8f, -2, v.coffee1), Cup(v, "c2", 0.8f, -1.5f, v.coffee2) };
 		t[3].onHoverCollisionsEvt.AddListener(() => v.OnHoverCoffeeCup(t[3]));
 		t[4].colliders = new Collider2D[] { serena, katie };
 		t[4].onHoverCollisionsEvt.AddListener(() => v.OnHoverPhone(t[4]));
@@ -71,9 +72,9 @@ public static class Level4Scene
 		return b;
 	}
 
-	static Collider2D Cup(CoffeeViewController v, string name, float x, SpriteRenderer coffee)
+	static Collider2D Cup(CoffeeViewController v, string name, float x, float y, SpriteRenderer coffee)
 	{
-		SpriteRenderer cup = Build.Add<SpriteRenderer>(v.transform, name, x, -1.5f);
+		SpriteRenderer cup = Build.Add<SpriteRenderer>(v.transform, name, x, y);
 		Build.Add<SpriteRenderer>(cup.transform, "Arraw", 0, 0.7f);
 		coffee.transform.localPosition = cup.transform.localPosition;
 		coffee.transform.localScale = Vector3.zero;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Level 4's pop-ups. CakePopup: the cake's parts under topParts, each a tool over its same-named point
-/// under bottomPartsPoints (every point's box covers the cake's centre), the shadow, hand tip and close
+/// under bottomPartsPoints (each point's box around its own spot, apart from the others), the shadow, hand tip and close
 /// button. CoffeePopup: the spoon over the coffee box and the mixing cup, the kettle, the candy jar and its
 /// cube, the mixing cup (mixTool, its drag off until the stirring is done) with its candy collider, and the
 /// milk cup it pours into; the phone tip, progress bar, hand tip and close button.
@@ -31,7 +31,7 @@ public static class Level4Popups
 		p.handTip.gameObject.SetActive(false);
 		p.closeBtn = Prefabs.Close(p, p.Close, 250, 400, "closeBtn");
 		string[] names = { "tier1", "tier2", "topper" };
-		float[] from = { -200, 200, 0 }, y = { -60, 20, 90 }, h = { 200, 160, 200 };
+		float[] from = { -200, 200, 0 }, y = { -60, 20, 90 }, h = { 70, 60, 60 };
 		for (int i = 0; i < names.Length; i++)
 		{
 			GameObject part = Build.Add<Image>(p.topParts, names[i], from[i], i == 2 ? 100 : 0).gameObject;
