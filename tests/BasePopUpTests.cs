@@ -93,11 +93,15 @@ public class BasePopUpTests
 		p.Run("wait 0.1");
 		Assert.Equal(1, Up());
 		Assert.Same(first, GameObject.Find("BlockLayer2(Clone)"));
-		BlockLayer.Remove(1f);
+		// A delayed remove leaves the newest layer up for the delay but pops it at once: the next remove takes the first.
 		BlockLayer.Show();
+		BlockLayer.Remove(1f);
+		p.Run("wait 0.1");
+		Assert.Equal(2, Up());
 		BlockLayer.Remove();
 		p.Run("wait 0.1");
-		Assert.Same(first, GameObject.Find("BlockLayer2(Clone)"));
+		Assert.True(first == null);
+		Assert.Equal(1, Up());
 		p.Run("wait 1");
 		Assert.Equal(0, Up());
 		BlockLayer.Remove();

@@ -33,10 +33,8 @@ public class Level2Tests
 		ClassPagemanager page = ClassPagemanager.Instance;
 		Assert.True(page.STEP_3);
 		Assert.True(GameObject.Find("bookArea").GetComponent<BoxCollider2D>() == null);
-		// Dropped again, and its return reported once more as a drop onto the book would.
-		p.Run("drag Tool3 bookArea", "wait 1");
-		page.viewController.OnTool3Back(Play.Get<UGUIDrag>("Tool3"));
-		p.Run("wait 0.5");
+		// Dropped again where the book's collider was.
+		p.Run("drag Tool3 bookArea", "wait 1.5");
 		Assert.Equal(1, Count(p, "audio play UI/magic"));
 		Assert.Equal(1, Count(p, "particle quanpingParticle"));
 		Assert.Equal(Quaternion.identity, page.uiController.btnProgress.localRotation);

@@ -6,15 +6,15 @@ using Xunit;
 
 public class Level3Tests
 {
-	/// <summary>Runs the body with the phone's photo albums in a fresh temp folder, then removes it.</summary>
-	static void WithAlbum(Action<string> body)
+	/// <summary>Runs the body with the phone's photo albums in a fresh temp folder (the body gets its path), then removes it.</summary>
+	static void WithAlbums(Action<string> body)
 	{
 		PluginManager.SharePlugin share = PluginManager.Instance.sharePlugin;
 		string old = share.albumRoot;
 		share.albumRoot = Path.Combine(Path.GetTempPath(), "l3-albums-" + Guid.NewGuid().ToString("N"));
 		try
 		{
-			body(Path.Combine(share.albumRoot, "Gossip Girl 4"));
+			body(share.albumRoot);
 		}
 		finally
 		{
@@ -23,14 +23,13 @@ public class Level3Tests
 				Directory.Delete(share.albumRoot, true);
 			}
 			share.albumRoot = old;
-			PluginManager.Instance.SetPermissionDeniedForTest(false);
 		}
 	}
 
 	[Fact]
 	public void FiveStepsDressBothModelsSaveThePhotoAndOpenLevel4()
 	{
-		WithAlbum(album =>
+		WithAlbums(albums =>
 		{
 			Play p = new Play("Level3", "current_level=3", "unlock_map_level=3").Run("wait 1");
 			DressupPageManager m = DressupPageManager.Instance;
@@ -53,8 +52,8 @@ public class Level3Tests
 			}
 			Assert.Equal(Color.white, v.k_necklace.color);
 			Assert.Equal(Color.white, v.s_nacklace.color);
-			// The capture (768 x 1136) saved as a JPEG in the album.
-			byte[] jpg = File.ReadAllBytes(Assert.Single(Directory.GetFiles(album)));
+			// The capture (768 x 1136) saved as a JPEG in the one album the save made.
+			byte[] jpg = File.ReadAllBytes(Assert.Single(Directory.GetFiles(Assert.Single(Directory.GetDirectories(albums)))));
 			Assert.Equal(new byte[] { 0xFF, 0xD8 }, jpg[..2]);
 			Assert.Equal(new byte[] { 1136 >> 8, 1136 & 255, 768 >> 8, 768 & 255 }, jpg[7..11]);
 			p.InOrder("image saved", "alert: Saved succesfully.", "particle levelfinishParticle", "scene MapPage");
@@ -67,13 +66,14 @@ public class Level3Tests
 	[Fact]
 	public void DeniedPermissionSavesNothing()
 	{
-		WithAlbum(album =>
+		WithAlbums(albums =>
 		{
+			Play p = new Play("Level3", "current_level=3");
 			PluginManager.Instance.SetPermissionDeniedForTest(true);
-			Play p = new Play("Level3", "current_level=3").Run("wait 16", "drag Tool5 modelAnim", "wait 4", "click btnDownload", "wait 1");
+			p.Run("wait 16", "drag Tool5 modelAnim", "wait 4", "click btnDownload", "wait 1");
 			Assert.Contains("alert: Fail to save.", p.Text);
 			Assert.DoesNotContain("image saved", p.Text);
-			Assert.False(Directory.Exists(album));
+			Assert.False(Directory.Exists(albums));
 		});
 	}
 }

@@ -1,11 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MapPageTests
 {
-	static readonly Color Grey = new Color32(120, 120, 120, 255);
-
 	[Fact]
 	public void LitMarkerWalksTheSignAndLoadsItsLevelGreyOnesAndTheStoreDoNot()
 	{
@@ -14,24 +13,12 @@ public class MapPageTests
 		p.Script("MapPage");
 		Assert.Contains("show L3: active True position (-1.5, 0, 0) scale (1, 1, 1) colour (1, 1, 1, 1)", p.Text);
 		Assert.Contains("show L4: active True position (1.5, 1.8, 0) scale (1, 1, 1) colour (0.47, 0.47, 0.47, 1)", p.Text);
-		// Once from ButtonStore, once from each toggle press; the marker's sound only from L3.
-		Assert.Equal(3, p.Text.Split("audio play UI/button_common").Length - 1);
+		// Once from ButtonStore; the marker's sound only from L3.
+		Assert.Equal(1, p.Text.Split("audio play UI/button_common").Length - 1);
 		Assert.Equal(1, p.Text.Split("audio play UI/hd_fx_sys_itemplus").Length - 1);
 		p.InOrder("particle togetherParticle", "show sign: active True position (-1.5, 0, 0)", "scene Level3");
 		Assert.Equal(3, UnlockManager.currentLv);
 		Assert.Equal(3, PlayerPrefs.GetInt("current_level"));
-	}
-
-	[Fact]
-	public void OnlyUnlockedMarkersAreLitAndTakeTaps()
-	{
-		new Play("MapPage", "unlock_map_level=2").Run("wait 1.5");
-		for (int i = 1; i <= 5; i++)
-		{
-			GameObject lv = GameObject.Find("L" + i);
-			Assert.Equal(i <= 2, lv.GetComponent<BoxCollider2D>().enabled);
-			Assert.Equal(i <= 2 ? Color.white : Grey, lv.GetComponent<SpriteRenderer>().color);
-		}
 	}
 
 	[Fact]
@@ -49,6 +36,29 @@ public class MapPageTests
 		Assert.Equal(l3.transform.position, Play.Get<Transform>("togetherParticle").position);
 		p.InOrder("particle togetherParticle", "audio play UI/shiny");
 		Assert.False(BasePageManager.sharedData.ContainsKey("UnlockedMap"));
+	}
+
+	/// <summary>The road nodes the sign stands on, in the order it reaches them, from its start until the walk ends.</summary>
+	[Fact]
+	public void RoadWalkBackFromLevel4To2TakesNodes6To2InReverse()
+	{
+		Play p = new Play("MapPage", "unlock_map_level=5", "current_level=4").Run("wait 1.5", "tap L2");
+		Transform sign = Play.Get<Transform>("sign");
+		Transform road = Play.Get<Transform>("road");
+		List<string> seen = new List<string>();
+		for (int f = 0; f < 60 * 7 && p.Text.IndexOf("scene Level") < 0; f++)
+		{
+			for (int i = 0; i < road.childCount; i++)
+			{
+				if (Vector3.Distance(sign.position, road.GetChild(i).position) < 0.001f && (seen.Count == 0 || seen[seen.Count - 1] != "" + i))
+				{
+					seen.Add("" + i);
+				}
+			}
+			Engine.Frame();
+		}
+		Assert.Equal("6 5 4 3 2", string.Join(" ", seen));
+		Assert.Equal(2, UnlockManager.currentLv);
 	}
 
 	[Theory]

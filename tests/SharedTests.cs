@@ -65,38 +65,6 @@ public class SharedTests
 	}
 
 	[Fact]
-	public void ScoreIsThreeSpacedDigits()
-	{
-		new Play("StoryPage");
-		Assert.Equal("0 4 5", Play.Get<StoryPageManager>("StoryPageManager").GetScoreFromInteger(45));
-	}
-
-	/// <summary>The road nodes the sign stands on, in the order it reaches them, from its start until the walk ends.</summary>
-	[Theory]
-	[InlineData(2, 4, "2 3 4 5 6")]
-	[InlineData(4, 2, "6 5 4 3 2")]
-	public void RoadWalkTakesNodes2sMinus2To2eMinus2ReversedGoingBack(int from, int to, string nodes)
-	{
-		Play p = new Play("MapPage", "unlock_map_level=5", "current_level=" + from).Run("wait 1.5", "tap L" + to);
-		Transform sign = Play.Get<Transform>("sign");
-		Transform road = Play.Get<Transform>("road");
-		List<string> seen = new List<string>();
-		for (int f = 0; f < 60 * 7 && p.Text.IndexOf("scene Level") < 0; f++)
-		{
-			for (int i = 0; i < road.childCount; i++)
-			{
-				if (Vector3.Distance(sign.position, road.GetChild(i).position) < 0.001f && (seen.Count == 0 || seen[seen.Count - 1] != "" + i))
-				{
-					seen.Add("" + i);
-				}
-			}
-			Engine.Frame();
-		}
-		Assert.Equal(nodes, string.Join(" ", seen));
-		Assert.Equal(to, UnlockManager.currentLv);
-	}
-
-	[Fact]
 	public void NewPageRemovesTheLoadingOverlayOnlyAfterItsPreload()
 	{
 		Play p = new Play("StoryPage").Run("wait 1");

@@ -24,6 +24,7 @@ public class StoryPageTests
 		Assert.Equal("StoryPage/bg2.jpg", m.bg.sprite.texture.name);
 		p.Run("wait 1", "click btnSkip", "wait 1");
 		Assert.True(m.pages[2].gameObject.activeSelf);
+		Assert.False(m.pages[1].gameObject.activeSelf);
 		Assert.Equal("StoryPage/story3.png", m.text.texture.name);
 		p.Run("wait 1", "click btnSkip", "wait 1");
 		Assert.Equal("MapPage", SceneManager.GetActiveScene().name);

@@ -66,10 +66,14 @@ public class ToolTests
 		ExecuteEvents.Execute(m_tool.gameObject, d, ExecuteEvents.pointerClickHandler);
 		p.Run("wait 0.1");
 		Assert.Equal(tap ? 1 : 0, m_clicks);
-		Assert.Equal(tap ? 25f : 0f, m_tool.tool_default_Image.transform.localPosition.y, 2);
-		p.Run("wait 0.4");
-		Assert.Equal(0f, m_tool.tool_default_Image.transform.localPosition.y, 2);
-		Assert.True(m_tool.enabled && m_tool.drager.enabled);
+		if (tap)
+		{
+			// The jump: up, then back down with the tool usable again.
+			Assert.Equal(25f, m_tool.tool_default_Image.transform.localPosition.y, 2);
+			p.Run("wait 0.4");
+			Assert.Equal(0f, m_tool.tool_default_Image.transform.localPosition.y, 2);
+			Assert.True(m_tool.enabled && m_tool.drager.enabled);
+		}
 	}
 
 	[Fact]

@@ -79,6 +79,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 			DG.Tweening.DOTween.ResetAll();
 			Messenger.Clear();
+			PluginManager.Instance.SetPermissionDeniedForTest(false);
 		}
 
 		static void Forget(GameObject go)
