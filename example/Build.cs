@@ -42,7 +42,6 @@ public static class Build
 		return b;
 	}
 
-	/// <summary>A root object carrying T, made inactive and filled (see Fill).</summary>
 	/// <summary>The anchors at the left, top and right screen edges under a level's UI, where ShowUI slides things in.</summary>
 	public static void Edges(Transform ui, out Transform left, out Transform top, out Transform right)
 	{
@@ -73,7 +72,7 @@ public static class Build
 		rt.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(onUp);
 	}
 
-	/// <summary>A hidden bar of three icons, name_0 … name_2 from the top, whose clicks hand change the icon.</summary>
+	/// <summary>A hidden bar of three icons, name_0 … name_2 from the top; a click on one hands it to change.</summary>
 	public static void Icons(RectTransform bar, string name, UnityAction<GameObject> change)
 	{
 		bar.sizeDelta = new Vector2(150, 600);
@@ -85,6 +84,7 @@ public static class Build
 		bar.gameObject.SetActive(false);
 	}
 
+	/// <summary>A root object carrying T, made inactive and filled (see Fill).</summary>
 	public static T Make<T>(string name, params string[] spec) where T : Component
 	{
 		return Fill(Root(name).AddComponent<T>(), spec);

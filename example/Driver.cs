@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The player's typed commands (DESIGN.md, "The start: example/"), played against the engine stand-in:
+/// The player's typed commands (the README's command table), played against the engine stand-in:
 /// frames run through Engine, touches through Input.SetMouse and ExecuteEvents. Shared by the host and the tests.
 /// </summary>
 public static class Driver

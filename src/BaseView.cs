@@ -48,7 +48,7 @@ public class BaseView : MonoBehaviour
 	/// kind (a sprite sheet stores each sprite as "path/name" and its texture under the path);
 	/// any other folder is read from StreamingAssets with WWW, and a failed download is printed.
 	/// </summary>
-	public static IEnumerator LoadAsset (BasePageManager.Asset asset, Dictionary<string, Sprite> sprites, Dictionary<string, Texture2D> textures)
+	static IEnumerator LoadAsset (BasePageManager.Asset asset, Dictionary<string, Sprite> sprites, Dictionary<string, Texture2D> textures)
 	{
 		bool isSprite = asset.type == BasePageManager.AssetType.Sprite;
 		if (isSprite ? sprites.ContainsKey (asset.path) : textures.ContainsKey (asset.path)) {

@@ -10,7 +10,7 @@ using UnityEngine;
 public class RenderTexturePainter : MonoBehaviour
 {
     const int GRID = 32;                                    //覆盖网格每边的格子数.
-    static List<RenderTexturePainter> s_painters = new List<RenderTexturePainter>();
+    static List<RenderTexturePainter> m_painters = new List<RenderTexturePainter>();
 
     public Material canvasMat;          //显示画布的材质, mainTexture为renderTexture.
     public Material penMat;             //笔刷的材质.
@@ -45,9 +45,9 @@ public class RenderTexturePainter : MonoBehaviour
             m_renderTexture = new RenderTexture((int)m_size.x, (int)m_size.y, 0);
         }
         canvasMat.mainTexture = m_renderTexture;
-        if(!s_painters.Contains(this))
+        if(!m_painters.Contains(this))
         {
-            s_painters.Add(this);
+            m_painters.Add(this);
         }
         ResetCanvas();
         m_isInited = true;
@@ -93,7 +93,7 @@ public class RenderTexturePainter : MonoBehaviour
     /// </summary>
     public void ClickDraw(Vector3 screenPos, Camera camera, RenderTexture rt, float penScale, Material drawMat)
     {
-        RenderTexturePainter pen = s_painters.Find(p => p && p.canvasMat == drawMat);
+        RenderTexturePainter pen = m_painters.Find(p => p && p.canvasMat == drawMat);
         Vector2 penSize = pen ? pen.m_size : new Vector2(drawMat.mainTexture.width, drawMat.mainTexture.height);
         Vector2 center = ScreenToCanvas(screenPos, camera);
         for(int i = 0; i < m_cells.Length; i++)
@@ -143,6 +143,6 @@ public class RenderTexturePainter : MonoBehaviour
 
     void OnDestroy()
     {
-        s_painters.Remove(this);
+        m_painters.Remove(this);
     }
 }

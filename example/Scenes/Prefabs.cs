@@ -21,7 +21,6 @@ public static class Prefabs
 		Resources.RegisterPrefab("IconParticle", IconParticle);
 	}
 
-	/// <summary>A full-screen image that takes every touch while it is up.</summary>
 	/// <summary>The talk UI, hidden: the two balloons with their texts and the next button.</summary>
 	public static void Talk(TalkUIController talk)
 	{
@@ -38,6 +37,7 @@ public static class Prefabs
 		}
 	}
 
+	/// <summary>A full-screen image that takes every touch while it is up.</summary>
 	static GameObject BlockLayer2()
 	{
 		GameObject go = Build.Root("BlockLayer2");
@@ -54,7 +54,6 @@ public static class Prefabs
 		return l.gameObject;
 	}
 
-	/// <summary>A pop-up: its mask, the container that animates in, and what the caller adds into it.</summary>
 	/// <summary>A pop-up a tool opens: its close button reports the tool's step (OnCloseUp).</summary>
 	public static GameObject ToolPopup<T>(string name) where T : ToolPopupCtr
 	{
@@ -71,6 +70,7 @@ public static class Prefabs
 		return b;
 	}
 
+	/// <summary>A pop-up: its mask, the container that animates in, and what the caller adds into it.</summary>
 	static T Popup<T>(string name, params string[] spec) where T : BasePopUp
 	{
 		string[] all = new string[spec.Length + 1];

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// The photo pop-ups: ShotPopup (Level 3) and ShotPopup2 (Level 4), one ShotPopupCtr each: the capture

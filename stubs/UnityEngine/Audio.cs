@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.AudioClip, AudioSource and AudioListener. No sound is played: a source logs
-// its start and stop with the clip name, and plays for the clip's length (for ever when looping).
+// Stand-in for UnityEngine.AudioClip, AudioSource and AudioListener. No sound is played and none ships, so
+// every clip's length is 0: a source logs its start and stop with the clip name, and a sound that does not
+// loop ends at once (a looping one plays until stopped).
 using System.Globalization;
 
 namespace UnityEngine

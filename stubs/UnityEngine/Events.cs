@@ -20,7 +20,7 @@ namespace UnityEngine.Events
 		}
 	}
 
-	// Generic base: game code subclasses it, e.g. class ToolEvent : UnityEvent<CollisionTriggerTool> {}.
+	// Generic base: game code subclasses it, e.g. class ScribbleCleanEvent : UnityEvent<ScribbleCleanTool> {}.
 	public abstract class UnityEvent<T0>
 	{
 		private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
