@@ -65,6 +65,39 @@ public static class Build
 		c.transform.localPosition = new Vector3(x, y, 0);
 	}
 
+	/// <summary>t made a tool's target at x, y under parent: a sprite (its renderer added if missing) with a w x h box collider.</summary>
+	public static BoxCollider2D Target(Transform t, Transform parent, float x, float y, float w, float h)
+	{
+		Place(parent, t, x, y);
+		if (t.GetComponent<SpriteRenderer>() == null)
+		{
+			t.gameObject.AddComponent<SpriteRenderer>();
+		}
+		BoxCollider2D b = t.gameObject.AddComponent<BoxCollider2D>();
+		b.size = new Vector2(w, h);
+		return b;
+	}
+
+	/// <summary>go made a drag tool: its image (added if missing), the drag (UGUIDrag) and the tool T.</summary>
+	public static T Tool<T>(GameObject go) where T : BaseTool
+	{
+		if (go.GetComponent<Image>() == null)
+		{
+			go.AddComponent<Image>();
+		}
+		go.AddComponent<UGUIDrag>();
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>go made a drag tool (see Tool) whose hover over one of the colliders calls onHover.</summary>
+	public static CollisionTriggerTool Tool(GameObject go, UnityAction<CollisionTriggerTool> onHover, params Collider2D[] colliders)
+	{
+		CollisionTriggerTool tool = Tool<CollisionTriggerTool>(go);
+		tool.colliders = colliders;
+		tool.onHoverCollisionsEvt.AddListener(() => onHover(tool));
+		return tool;
+	}
+
 	/// <summary>An existing RectTransform made a button (image and UITouchScale).</summary>
 	public static void Tap(RectTransform rt, UnityAction onUp)
 	{

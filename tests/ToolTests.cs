@@ -12,9 +12,7 @@ public class ToolTests
 	/// <summary>A tool as the scenes make one (an Image, UGUIDrag and the tool, its tip and image filled) under parent.</summary>
 	static CollisionTriggerTool Tool(Transform parent, string name, float x, float y)
 	{
-		GameObject go = Build.Add<Image>(parent, name, x, y).gameObject;
-		go.AddComponent<UGUIDrag>();
-		CollisionTriggerTool t = Build.Fill(go.AddComponent<CollisionTriggerTool>(), "-collidersContainer", "-dragDestroyTip",
+		CollisionTriggerTool t = Build.Fill(Build.Tool<CollisionTriggerTool>(Build.Child(parent, name, x, y)), "-collidersContainer", "-dragDestroyTip",
 			"-dragHideTip", "-tool_bottom_img", "-dragingParticle", "-hoverParticle");
 		t.draggingTip.SetActive(false);
 		return t;

@@ -34,30 +34,30 @@ public static class Level1Scene
 		v.preLoadTextures[0].path = "Level1/katie.png";
 
 		// The hallway.
-		Transform serena = Target(v.serenaAnim.transform, v.container, -2, -0.5f, 2, 6);
-		Transform face = Target(Build.Child(serena, "face").transform, serena, 0, 2.5f, 1.6f, 1.6f);
+		BoxCollider2D serena = Build.Target(v.serenaAnim.transform, v.container, -2, -0.5f, 2, 6);
+		BoxCollider2D face = Build.Target(Build.Child(serena.transform, "face").transform, serena.transform, 0, 2.5f, 1.6f, 1.6f);
 		for (int i = 0; i < Trace.Length; i++)
 		{
-			Build.Child(face, "point" + i, Trace[i].x, Trace[i].y);
+			Build.Child(face.transform, "point" + i, Trace[i].x, Trace[i].y);
 		}
 		foreach (RenderTexturePainter p in new RenderTexturePainter[] { v.eyeShadow, v.lipstickCanvas })
 		{
-			p.transform.SetParent(face, false);
+			p.transform.SetParent(face.transform, false);
 			p.transform.localScale = new Vector3(0.01f, 0.01f, 1);
 			p.canvasMat = new Material();
 		}
-		v.eyelash.transform.SetParent(face, false);
-		v.blusher.transform.SetParent(face, false);
-		Transform bagSpot = Target(Build.Child(serena, "bagSpot").transform, serena, -0.8f, -0.5f, 0.8f, 0.8f);
-		Transform wristSpot = Target(Build.Child(serena, "wristSpot").transform, serena, 0.8f, -1, 0.6f, 0.6f);
+		v.eyelash.transform.SetParent(face.transform, false);
+		v.blusher.transform.SetParent(face.transform, false);
+		BoxCollider2D bagSpot = Build.Target(Build.Child(serena.transform, "bagSpot").transform, serena.transform, -0.8f, -0.5f, 0.8f, 0.8f);
+		BoxCollider2D wristSpot = Build.Target(Build.Child(serena.transform, "wristSpot").transform, serena.transform, 0.8f, -1, 0.6f, 0.6f);
 		foreach (Transform t in new Transform[] { v.bags[0], v.bags[1], v.watch })
 		{
-			t.SetParent(serena, false);
+			t.SetParent(serena.transform, false);
 			t.gameObject.AddComponent<SpriteRenderer>();
 			t.gameObject.SetActive(false);
 		}
-		Target(v.locker.transform, v.container, 1.8f, 1.5f, 1.8f, 3);
-		Target(v.timetable, v.container, 1.5f, -2.5f, 1.2f, 1.2f);
+		BoxCollider2D locker = Build.Target(v.locker.transform, v.container, 1.8f, 1.5f, 1.8f, 3);
+		BoxCollider2D timetable = Build.Target(v.timetable, v.container, 1.5f, -2.5f, 1.2f, 1.2f);
 		v.katieAnim.transform.SetParent(v.container, false);
 		v.katieAnim.transform.localPosition = new Vector3(5, -0.5f, 0);
 		v.katieAnim.gameObject.AddComponent<SpriteRenderer>();
@@ -68,11 +68,11 @@ public static class Level1Scene
 		Build.Edges(ui.transform, out left, out top, out right);
 		Build.Place(left, ui.firstBar, -90, 0);
 		Build.Add<Image>(ui.firstBar, "barBg");
-		Transform[] targets = { v.locker.transform, v.timetable, face, bagSpot, wristSpot };
+		Collider2D[] targets = { locker, timetable, face, bagSpot, wristSpot };
 		UnityAction<CollisionTriggerTool>[] hovers = { v.OnHoverLocker, v.OnHoverTimeTable, v.OnHoverMakeUp, v.OnHoverBag, v.OnHoverWatch };
 		for (int i = 0; i < targets.Length; i++)
 		{
-			Tool(Build.Child(ui.firstBar, "Tool" + (i + 1), 0, 300 - 150 * i), targets[i], hovers[i]);
+			Build.Tool(Build.Child(ui.firstBar, "Tool" + (i + 1), 0, 300 - 150 * i), hovers[i], targets[i]);
 		}
 		CollisionTriggerTool makeup = ui.firstBar.Find("Tool3").GetComponent<CollisionTriggerTool>();
 		makeup.onToolPreStart.AddListener(v.ZoomOutHead);
@@ -103,48 +103,17 @@ public static class Level1Scene
 		v.phone = ui.phone;
 		ui.phone.SetParent(canvas, false);
 		ui.phone.localPosition = new Vector3(500, -200, 0);
-		Tool(ui.phone.gameObject, serena, v.OnHoverPhone).onToolPreStart.AddListener(v.OnBeginPhone);
+		Build.Tool(ui.phone.gameObject, v.OnHoverPhone, serena).onToolPreStart.AddListener(v.OnBeginPhone);
 
-		// The talk UI: the left balloon (its bubble image leftTxt holds the text), the right one, next.
-		TalkUIController talk = Build.Fill(v.talkUIController);
+		// The talk UI, on the canvas: the left balloon, the right one, next.
+		TalkUIController talk = v.talkUIController;
+		Prefabs.Talk(talk);
 		talk.transform.SetParent(canvas, false);
-		// An image turns its object's transform into a RectTransform: the fields take the new one.
-		talk.leftTxt = talk.leftTxt.gameObject.AddComponent<Image>().transform;
-		talk.btnNext = talk.btnNext.gameObject.AddComponent<Image>().transform;
 		talk.left.localPosition = new Vector3(-150, -350, 0);
-		talk.leftTxt.SetParent(talk.left, false);
-		talk.leftContent.transform.SetParent(talk.leftTxt, false);
 		talk.right.localPosition = new Vector3(150, -350, 0);
-		talk.rightContent.transform.SetParent(talk.right, false);
 		talk.btnNext.localPosition = new Vector3(300, -480, 0);
-		talk.btnNext.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(talk.OnClickNext);
-		talk.gameObject.SetActive(false);
 
 		m.gameObject.SetActive(true);
 		canvas.gameObject.SetActive(true);
-	}
-
-	/// <summary>A sprite with a box collider (w x h world units) at x, y under parent.</summary>
-	static Transform Target(Transform t, Transform parent, float x, float y, float w, float h)
-	{
-		t.SetParent(parent, false);
-		t.localPosition = new Vector3(x, y, 0);
-		if (t.GetComponent<SpriteRenderer>() == null)
-		{
-			t.gameObject.AddComponent<SpriteRenderer>();
-		}
-		t.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-		return t;
-	}
-
-	/// <summary>A drag tool on go (image, drag, collision trigger) whose hover over target's collider calls onHover.</summary>
-	static CollisionTriggerTool Tool(GameObject go, Transform target, UnityAction<CollisionTriggerTool> onHover)
-	{
-		go.AddComponent<Image>();
-		go.AddComponent<UGUIDrag>();
-		CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
-		tool.colliders = new Collider2D[] { target.GetComponent<BoxCollider2D>() };
-		tool.onHoverCollisionsEvt.AddListener(() => onHover(tool));
-		return tool;
 	}
 }

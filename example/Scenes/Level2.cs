@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -51,15 +52,10 @@ public static class Level2Scene
 		ui.firstBar.SetParent(left, false);
 		ui.firstBar.localPosition = new Vector3(-90, 0, 0);
 		Build.Add<Image>(ui.firstBar, "bg");
-		System.Action<CollisionTriggerTool>[] hovers = { v.OnHoverHouseWork, v.OnHoverPen, v.OnHoverBook, v.OnHoverPlane, v.OnHoverTalk };
+		UnityAction<CollisionTriggerTool>[] hovers = { v.OnHoverHouseWork, v.OnHoverPen, v.OnHoverBook, v.OnHoverPlane, v.OnHoverTalk };
 		for (int i = 0; i < hovers.Length; i++)
 		{
-			GameObject go = Build.Add<Image>(ui.firstBar, "Tool" + (i + 1), 0, 320 - 160 * i).gameObject;
-			go.AddComponent<UGUIDrag>();
-			CollisionTriggerTool tool = go.AddComponent<CollisionTriggerTool>();
-			tool.colliders = new Collider2D[] { targets[i].GetComponent<Collider2D>() };
-			System.Action<CollisionTriggerTool> hover = hovers[i];
-			tool.onHoverCollisionsEvt.AddListener(() => hover(tool));
+			Build.Tool(Build.Child(ui.firstBar, "Tool" + (i + 1), 0, 320 - 160 * i), hovers[i], targets[i].GetComponent<Collider2D>());
 		}
 		ui.btnHome.SetParent(top, false);
 		ui.btnHome.localPosition = new Vector3(-320, 60, 0);
@@ -69,12 +65,10 @@ public static class Level2Scene
 		ui.btnStore.localPosition = new Vector3(-80, 60, 0);
 		ui.btnProgress.SetParent(right, false);
 		ui.btnProgress.localPosition = new Vector3(88, 400, 0);
-		ui.btnProgress.gameObject.AddComponent<Image>();
-		ui.btnProgress.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(() => ui.ShowChecklistPopup(ui.btnProgress));
+		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
 		ui.nextBtn.SetParent(top, false);
 		ui.nextBtn.localPosition = new Vector3(280, 55, 0);
-		ui.nextBtn.gameObject.AddComponent<Image>();
-		ui.nextBtn.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(ui.OnClickNext);
+		Build.Tap(ui.nextBtn, ui.OnClickNext);
 
 		// The story: off screen on the right until it slides in; the talk UI waits hidden.
 		s.transform.localPosition = new Vector3(Screen.width / 100f, 0, 0);

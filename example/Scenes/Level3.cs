@@ -29,9 +29,7 @@ public static class Level3Scene
 		string[] names = { "Tool1", "Tool2", "Tool3", "Tool41", "Tool42", "Tool5" };
 		for (int i = 0; i < tools.Length; i++)
 		{
-			Image img = Build.Add<Image>(bar, names[i], 0, 375 - 150 * (i < 4 ? i : i - 1));
-			img.gameObject.AddComponent<UGUIDrag>();
-			tools[i] = img.gameObject.AddComponent<CollisionTriggerTool>();
+			tools[i] = Build.Tool<CollisionTriggerTool>(Build.Child(bar, names[i], 0, 375 - 150 * (i < 4 ? i : i - 1)));
 		}
 		tools[4].gameObject.SetActive(false);
 		DressupViewController v = m.viewController;
@@ -122,9 +120,7 @@ public static class Level3Scene
 
 	static BoxCollider2D Cloth(Transform parent, string name, float x, float y)
 	{
-		BoxCollider2D b = Build.Add<SpriteRenderer>(parent, name, x, y).gameObject.AddComponent<BoxCollider2D>();
-		b.size = new Vector2(1.2f, 1.5f);
-		return b;
+		return Build.Target(Build.Child(parent, name).transform, parent, x, y, 1.2f, 1.5f);
 	}
 
 	/// <summary>

@@ -29,18 +29,16 @@ public static class Level4Scene
 		CollisionTriggerTool[] t = new CollisionTriggerTool[5];
 		for (int i = 0; i < t.Length; i++)
 		{
-			Image img = Build.Add<Image>(ui.firstBar, "Tool" + (i + 1), 0, 375 - 150 * i);
-			img.gameObject.AddComponent<UGUIDrag>();
-			t[i] = img.gameObject.AddComponent<CollisionTriggerTool>();
+			t[i] = Build.Tool<CollisionTriggerTool>(Build.Child(ui.firstBar, "Tool" + (i + 1), 0, 375 - 150 * i));
 		}
 		// The girls, and on the table its cloth, the flower and the cake: the targets of Tool5, Tool1...Tool3.
-		Collider2D serena = Target(v.serenaAnim, -1.6f, 0.8f, 1.6f, 3.2f);
-		Collider2D katie = Target(v.katieAnim, 1.6f, 0.8f, 1.6f, 3.2f);
-		t[0].colliders = new Collider2D[] { Target(v.tableCloth, 0.4f, -1.8f, 5, 1.6f) };
+		Collider2D serena = Build.Target(v.serenaAnim.transform, v.transform, -1.6f, 0.8f, 1.6f, 3.2f);
+		Collider2D katie = Build.Target(v.katieAnim.transform, v.transform, 1.6f, 0.8f, 1.6f, 3.2f);
+		t[0].colliders = new Collider2D[] { Build.Target(v.tableCloth.transform, v.transform, 0.4f, -1.8f, 5, 1.6f) };
 		t[0].onHoverCollisionsEvt.AddListener(() => v.OnHoverTableCloth(t[0]));
-		t[1].colliders = new Collider2D[] { Target(v.flower, 0.4f, -0.5f, 0.8f, 1) };
+		t[1].colliders = new Collider2D[] { Build.Target(v.flower.transform, v.transform, 0.4f, -0.5f, 0.8f, 1) };
 		t[1].onHoverCollisionsEvt.AddListener(() => v.OnHoverFlower(t[1]));
-		t[2].colliders = new Collider2D[] { Target(v.cake, 1.6f, -1.3f, 1, 0.8f) };
+		t[2].colliders = new Collider2D[] { Build.Target(v.cake.transform, v.transform, 1.6f, -1.3f, 1, 0.8f) };
 		t[2].onHoverCollisionsEvt.AddListener(() => v.OnHoverCake(t[2]));
 		// Tool4: the empty cups; each filled coffee waits at its cup, scaled to nothing. The first sits lower,
 		// off the tool's straight path to the second.
@@ -59,28 +57,13 @@ public static class Level4Scene
 		canvas.gameObject.SetActive(true);
 	}
 
-	/// <summary>The sprite placed at x, y with a box collider of that size.</summary>
-	static Collider2D Target(Component c, float x, float y, float w, float h)
-	{
-		c.transform.localPosition = new Vector3(x, y, 0);
-		if (c.GetComponent<SpriteRenderer>() == null)
-		{
-			c.gameObject.AddComponent<SpriteRenderer>();
-		}
-		BoxCollider2D b = c.gameObject.AddComponent<BoxCollider2D>();
-		b.size = new Vector2(w, h);
-		return b;
-	}
-
 	static Collider2D Cup(CoffeeViewController v, string name, float x, float y, SpriteRenderer coffee)
 	{
-		SpriteRenderer cup = Build.Add<SpriteRenderer>(v.transform, name, x, y);
+		BoxCollider2D cup = Build.Target(Build.Child(v.transform, name).transform, v.transform, x, y, 0.8f, 0.8f);
 		Build.Add<SpriteRenderer>(cup.transform, "Arraw", 0, 0.7f);
 		coffee.transform.localPosition = cup.transform.localPosition;
 		coffee.transform.localScale = Vector3.zero;
-		BoxCollider2D b = cup.gameObject.AddComponent<BoxCollider2D>();
-		b.size = new Vector2(0.8f, 0.8f);
-		return b;
+		return cup;
 	}
 
 	/// <summary>

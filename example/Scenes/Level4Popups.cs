@@ -34,13 +34,10 @@ public static class Level4Popups
 		float[] from = { -200, 200, 0 }, y = { -60, 20, 90 }, h = { 70, 60, 60 };
 		for (int i = 0; i < names.Length; i++)
 		{
-			GameObject part = Build.Add<Image>(p.topParts, names[i], from[i], i == 2 ? 100 : 0).gameObject;
-			part.AddComponent<UGUIDrag>();
-			CollisionTriggerTool tool = part.AddComponent<CollisionTriggerTool>();
+			GameObject part = Build.Child(p.topParts, names[i], from[i], i == 2 ? 100 : 0);
 			BoxCollider2D point = Build.Add<BoxCollider2D>(p.bottomPartsPoints, names[i], 0, y[i]);
 			point.size = new Vector2(300, h[i]);
-			tool.colliders = new Collider2D[] { point };
-			tool.onHoverCollisionsEvt.AddListener(() => p.OnPartHover(tool));
+			Build.Tool(part, p.OnPartHover, point);
 		}
 		return p.gameObject;
 	}
@@ -76,8 +73,8 @@ public static class Level4Popups
 		{
 			i.color = new Color(1, 1, 1, 0);
 		}
-		p.mixTool.gameObject.AddComponent<UGUIDrag>().enabled = false;
-		CollisionTriggerTool mix = p.mixTool.gameObject.AddComponent<CollisionTriggerTool>();
+		CollisionTriggerTool mix = Build.Tool<CollisionTriggerTool>(p.mixTool.gameObject);
+		mix.GetComponent<UGUIDrag>().enabled = false;
 		mix.enabled = false;
 		// The milk cup, off the left edge until the stirring is done.
 		Build.Place(c, p.coffeeCup, -600, -190);
@@ -125,8 +122,7 @@ public static class Level4Popups
 	static CollisionTriggerTool Tool(Transform c, Transform t, float x, float y)
 	{
 		Build.Place(c, t, x, y);
-		t.gameObject.AddComponent<UGUIDrag>();
-		return t.gameObject.AddComponent<CollisionTriggerTool>();
+		return Build.Tool<CollisionTriggerTool>(t.gameObject);
 	}
 
 	static Transform Img(Transform t)

@@ -48,11 +48,9 @@ public static class Level5Scene
 	}
 
 	/// <summary>A sprite on Serena with a box collider of that size (a tool's target).</summary>
-	static SpriteRenderer Target(Transform serena, string name, float x, float y, float w, float h)
+	static Collider2D Target(Transform serena, string name, float x, float y, float w, float h)
 	{
-		SpriteRenderer r = Build.Add<SpriteRenderer>(serena, name, x, y);
-		r.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-		return r;
+		return Build.Target(Build.Child(serena, name).transform, serena, x, y, w, h);
 	}
 
 	/// <summary>A painter (a UI canvas of that many pixels) on Serena's face.</summary>
@@ -68,9 +66,7 @@ public static class Level5Scene
 
 	static T Tool<T>(Transform bar, int i) where T : BaseTool
 	{
-		GameObject go = Build.Add<Image>(bar, "Tool" + i, 0, 480 - 160 * System.Math.Min(i, 5)).gameObject;
-		go.AddComponent<UGUIDrag>();
-		return go.AddComponent<T>();
+		return Build.Tool<T>(Build.Child(bar, "Tool" + i, 0, 480 - 160 * System.Math.Min(i, 5)));
 	}
 
 	public static void Create()
@@ -99,12 +95,11 @@ public static class Level5Scene
 		v.faceDiry.transform.localPosition = new Vector3(0.67f, 1.65f, 0);
 		v.hair.transform.localPosition = new Vector3(0.67f, 2.8f, 0);
 		v.hair.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.8f);
-		Collider2D[] tears = { Target(serena, "tear1", 0.37f, 1.4f, 0.3f, 0.4f).GetComponent<Collider2D>(),
-			Target(serena, "tear2", 0.97f, 1.4f, 0.3f, 0.4f).GetComponent<Collider2D>() };
+		Collider2D[] tears = { Target(serena, "tear1", 0.37f, 1.4f, 0.3f, 0.4f), Target(serena, "tear2", 0.97f, 1.4f, 0.3f, 0.4f) };
 		Collider2D[] eyes = new Collider2D[2];
 		for (int i = 0; i < 2; i++)
 		{
-			eyes[i] = Target(serena, "eye" + (i + 1), 0.37f + 0.6f * i, 1.85f, 0.4f, 0.3f).GetComponent<Collider2D>();
+			eyes[i] = Target(serena, "eye" + (i + 1), 0.37f + 0.6f * i, 1.85f, 0.4f, 0.3f);
 			Build.Add<SpriteRenderer>(eyes[i].transform, "EyeRed");
 		}
 		// Each painter is about its brush's size, so one stroke ending on its centre covers it.
@@ -146,13 +141,10 @@ public static class Level5Scene
 		tool6.onToolStart.AddListener(ui.HideHandTip);
 		tool6.gameObject.SetActive(false);
 
-		v.phone = v.phone.gameObject.AddComponent<Image>().transform;
-		v.phone.SetParent(right, false);
-		v.phone.localPosition = new Vector3(200, -265, 0);
-		v.phone.gameObject.AddComponent<UGUIDrag>();
-		CollisionTriggerTool phone = v.phone.gameObject.AddComponent<CollisionTriggerTool>();
-		phone.colliders = new Collider2D[] { body };
-		phone.onHoverCollisionsEvt.AddListener(() => v.OnHoverPhone(phone));
+		// An image turns the phone's transform into a RectTransform: the field takes the new one.
+		CollisionTriggerTool phone = Build.Tool(v.phone.gameObject, v.OnHoverPhone, body);
+		v.phone = phone.transform;
+		Build.Place(right, v.phone, 200, -265);
 		phone.onToolStart.AddListener(v.OnBeginPhone);
 
 		ui.btnHome.SetParent(top, false);
@@ -163,8 +155,7 @@ public static class Level5Scene
 		ui.btnStore.localPosition = new Vector3(300, -60, 0);
 		ui.btnProgress.SetParent(right, false);
 		ui.btnProgress.localPosition = new Vector3(88, 400, 0);
-		ui.btnProgress.gameObject.AddComponent<Image>();
-		ui.btnProgress.gameObject.AddComponent<UITouchScale>().onTouchUp.AddListener(() => ui.ShowChecklistPopup(ui.btnProgress));
+		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
 		ui.handTip.gameObject.AddComponent<Image>();
 		ui.handTip.gameObject.SetActive(false);
 

@@ -21,15 +21,19 @@ public static class Prefabs
 		Resources.RegisterPrefab("IconParticle", IconParticle);
 	}
 
-	/// <summary>The talk UI, hidden: the two balloons with their texts and the next button.</summary>
+	/// <summary>
+	/// The talk UI, hidden: the left balloon (its bubble image leftTxt holds the text), the right one with
+	/// its text, and the next button.
+	/// </summary>
 	public static void Talk(TalkUIController talk)
 	{
 		talk.btnNext = Build.Button(talk.transform, "btnNext", talk.OnClickNext, 2.5f, -4.5f).transform;
+		talk.leftTxt = Build.Add<Image>(talk.transform, "leftTxt").transform;
 		Build.Fill(talk);
 		talk.left.localPosition = new Vector3(-1.2f, 1, 0);
 		talk.right.localPosition = new Vector3(1.2f, 1, 0);
-		talk.leftContent.transform.SetParent(talk.left, false);
 		talk.leftTxt.SetParent(talk.left, false);
+		talk.leftContent.transform.SetParent(talk.leftTxt, false);
 		talk.rightContent.transform.SetParent(talk.right, false);
 		foreach (Transform t in new Transform[] { talk.left, talk.right, talk.btnNext, talk.transform })
 		{
