@@ -167,7 +167,7 @@ public static class Driver
 		BasePopUp top = TopPopup();
 		if (top != null && !Under(go.transform, top.transform))
 		{
-			Engine.Log(cmd + " " + go.name + ": under the pop-up " + top.name);
+			Engine.Log(cmd + " " + go.name + ": covered by the pop-up " + top.name);
 			return false;
 		}
 		foreach (ICanvasRaycastFilter f in go.GetComponents<ICanvasRaycastFilter>())
