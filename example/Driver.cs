@@ -284,7 +284,7 @@ public static class Driver
 	/// <summary>Presses on NAME and moves in small circles (40 px, two a second) for the seconds.</summary>
 	static void Paint(GameObject go, float seconds)
 	{
-		if (go == null)
+		if (go == null || !Reaches("paint", go))
 		{
 			return;
 		}
