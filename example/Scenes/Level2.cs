@@ -49,25 +49,19 @@ public static class Level2Scene
 		ui.transform.SetParent(canvas, false);
 		Transform left, top, right;
 		Build.Edges(ui.transform, out left, out top, out right);
-		ui.firstBar.SetParent(left, false);
-		ui.firstBar.localPosition = new Vector3(-90, 0, 0);
+		Build.Place(left, ui.firstBar, -90, 0);
 		Build.Add<Image>(ui.firstBar, "bg");
 		UnityAction<CollisionTriggerTool>[] hovers = { v.OnHoverHouseWork, v.OnHoverPen, v.OnHoverBook, v.OnHoverPlane, v.OnHoverTalk };
 		for (int i = 0; i < hovers.Length; i++)
 		{
 			Build.Tool(Build.Child(ui.firstBar, "Tool" + (i + 1), 0, 320 - 160 * i), hovers[i], targets[i].GetComponent<Collider2D>());
 		}
-		ui.btnHome.SetParent(top, false);
-		ui.btnHome.localPosition = new Vector3(-320, 60, 0);
-		ui.btnMoregame.SetParent(top, false);
-		ui.btnMoregame.localPosition = new Vector3(-200, 60, 0);
-		ui.btnStore.SetParent(top, false);
-		ui.btnStore.localPosition = new Vector3(-80, 60, 0);
-		ui.btnProgress.SetParent(right, false);
-		ui.btnProgress.localPosition = new Vector3(88, 400, 0);
+		Build.Place(top, ui.btnHome, -320, 60);
+		Build.Place(top, ui.btnMoregame, -200, 60);
+		Build.Place(top, ui.btnStore, -80, 60);
+		Build.Place(right, ui.btnProgress, 88, 400);
 		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
-		ui.nextBtn.SetParent(top, false);
-		ui.nextBtn.localPosition = new Vector3(280, 55, 0);
+		Build.Place(top, ui.nextBtn, 280, 55);
 		Build.Tap(ui.nextBtn, ui.OnClickNext);
 
 		// The story: off screen on the right until it slides in; the talk UI waits hidden.

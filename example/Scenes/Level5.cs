@@ -113,8 +113,7 @@ public static class Level5Scene
 		ui.transform.SetParent(canvas, false);
 		Transform left, top, right;
 		Build.Edges(ui.transform, out left, out top, out right);
-		ui.firstBar.SetParent(left, false);
-		ui.firstBar.localPosition = new Vector3(-90, 0, 0);
+		Build.Place(left, ui.firstBar, -90, 0);
 		// ShowUI slides children 1...6 out and back; child 0 is the bar's background.
 		Build.Add<Image>(ui.firstBar, "bg");
 		CollisionTriggerTool tool1 = Tool<CollisionTriggerTool>(ui.firstBar, 1);
@@ -147,14 +146,10 @@ public static class Level5Scene
 		Build.Place(right, v.phone, 200, -265);
 		phone.onToolStart.AddListener(v.OnBeginPhone);
 
-		ui.btnHome.SetParent(top, false);
-		ui.btnHome.localPosition = new Vector3(-320, 60, 0);
-		ui.btnMoregame.SetParent(top, false);
-		ui.btnMoregame.localPosition = new Vector3(-200, 60, 0);
-		ui.btnStore.SetParent(top, false);
-		ui.btnStore.localPosition = new Vector3(300, -60, 0);
-		ui.btnProgress.SetParent(right, false);
-		ui.btnProgress.localPosition = new Vector3(88, 400, 0);
+		Build.Place(top, ui.btnHome, -320, 60);
+		Build.Place(top, ui.btnMoregame, -200, 60);
+		Build.Place(top, ui.btnStore, 300, -60);
+		Build.Place(right, ui.btnProgress, 88, 400);
 		Build.Tap(ui.btnProgress, () => ui.ShowChecklistPopup(ui.btnProgress));
 		ui.handTip.gameObject.AddComponent<Image>();
 		ui.handTip.gameObject.SetActive(false);
