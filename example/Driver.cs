@@ -105,9 +105,11 @@ public static class Driver
 		return cam.WorldToScreenPoint(p);
 	}
 
-	static void Mouse(Vector2 p, bool pressed)
+	/// <summary>Input's pointer, and what the press is on for the event system.</summary>
+	static void Mouse(Vector2 p, bool pressed, GameObject on)
 	{
 		Input.SetMouse(new Vector3(p.x, p.y, 0), pressed);
+		EventSystem.current.SetPressedOn(pressed ? on : null);
 	}
 
 	/// <summary>A sprite touch, where a finger reaches (see Reaches): press and release on the point over a few frames.</summary>
@@ -118,11 +120,11 @@ public static class Driver
 			return;
 		}
 		Vector2 p = ScreenPoint(go);
-		Mouse(p, false);
+		Mouse(p, false, go);
 		Frames(1);
-		Mouse(p, true);
+		Mouse(p, true, go);
 		Frames(2);
-		Mouse(p, false);
+		Mouse(p, false, go);
 		Frames(2);
 	}
 
@@ -223,10 +225,10 @@ public static class Driver
 		}
 		Vector2 p = ScreenPoint(go);
 		PointerEventData d = Data(p);
-		Mouse(p, true);
+		Mouse(p, true, go);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.pointerDownHandler);
 		Frames(2);
-		Mouse(p, false);
+		Mouse(p, false, go);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.pointerUpHandler);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.pointerClickHandler);
 		Frames(1);
@@ -237,7 +239,7 @@ public static class Driver
 	{
 		d.delta = p - d.position;
 		d.position = p;
-		Mouse(p, true);
+		Mouse(p, true, go);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.dragHandler);
 		Frames(1);
 	}
@@ -246,7 +248,7 @@ public static class Driver
 	{
 		Vector2 p = ScreenPoint(go);
 		PointerEventData d = Data(p);
-		Mouse(p, true);
+		Mouse(p, true, go);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.pointerDownHandler);
 		Frames(1);
 		d.dragging = true;
@@ -256,7 +258,7 @@ public static class Driver
 
 	static void Release(GameObject go, PointerEventData d)
 	{
-		Mouse(d.position, false);
+		Mouse(d.position, false, go);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.pointerUpHandler);
 		ExecuteEvents.Execute(go, d, ExecuteEvents.endDragHandler);
 		d.dragging = false;

@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// Taps on sprites: a press and release close together on the same 2D collider send "OnClick" with
 /// a TouchEvent upwards from that collider's object, so a controller above the sprites (the map's)
-/// handles the taps on its markers.
+/// handles the taps on its markers. A press that a UI object takes is no tap.
 /// </summary>
 public class SpriteLayerInputManager : MonoBehaviour
 {
@@ -21,7 +22,7 @@ public class SpriteLayerInputManager : MonoBehaviour
 	{
 		if (Input.GetMouseButtonDown (0)) {
 			m_downPos = Input.mousePosition;
-			m_downObject = ObjectAt (m_downPos);
+			m_downObject = EventSystem.current.IsPointerOverGameObject () ? null : ObjectAt (m_downPos);
 		}
 		if (Input.GetMouseButtonUp (0)) {
 			GameObject target = m_downObject;

@@ -79,6 +79,17 @@ public class MapPageTests
 	}
 
 	[Fact]
+	public void ClosingRateUsOverL2TapsNoMarker()
+	{
+		Play p = new Play("MapPage", "unlock_map_level=5", "current_level=3", "level_complete_count=3");
+		SceneManager.Register("Level2", () => { });
+		p.Run("wait 4", "click btnClose", "wait 7");
+		Assert.Null(GameObject.Find("RateUsPopUp2(Clone)"));
+		Assert.Equal("MapPage", SceneManager.GetActiveScene().name);
+		Assert.Equal(new Vector3(-1.5f, 0, 0), Play.Get<Transform>("sign").position);
+	}
+
+	[Fact]
 	public void SoundToggleStoresAudioAndSetsTheVolume()
 	{
 		new Play("MapPage").Run("wait 1", "click btnSound");

@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.EventSystems (pointer handler interfaces, event data, ExecuteEvents)
+// Stand-in for UnityEngine.EventSystems (pointer handler interfaces, event data, ExecuteEvents, EventSystem)
 // and UnityEngine.ICanvasRaycastFilter. The host delivers pointer events with ExecuteEvents.Execute.
 using System.Collections.Generic;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -21,6 +22,28 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
 	public class BaseEventData {}
+
+	/// <summary>Answers whether the host's pointer is pressed on a UI object that takes it.</summary>
+	public class EventSystem
+	{
+		public static EventSystem current { get; } = new EventSystem();
+
+		GameObject m_pressedOn;
+
+		/// <summary>True while the pointer is pressed on an object whose graphic takes rays.</summary>
+		public bool IsPointerOverGameObject()
+		{
+			if (m_pressedOn == null)
+				return false;
+			foreach (Graphic g in m_pressedOn.GetComponents<Graphic>())
+				if (g.raycastTarget)
+					return true;
+			return false;
+		}
+
+		/// <summary>Stand-in only: the host says what its pointer is pressed on (null when released).</summary>
+		public void SetPressedOn(GameObject go) { m_pressedOn = go; }
+	}
 
 	// Positions are in screen pixels.
 	public class PointerEventData : BaseEventData
