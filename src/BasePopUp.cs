@@ -137,7 +137,9 @@ public class BasePopUp : MonoBehaviour
 					for (int i = 0; i < sprites.Length; i++) {
 						loadedSprite [asset.path + "/" + sprites [i].name] = sprites [i];
 					}
-					loadedTexture2D [asset.path] = sprites [0].texture; 
+					if (sprites.Length > 0) {
+						loadedTexture2D [asset.path] = sprites [0].texture; 
+					}
 				}
 				break;
 			}

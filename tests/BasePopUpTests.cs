@@ -22,7 +22,7 @@ public class BasePopUpTests
 	}
 
 	[Fact]
-	public void IntroWaitsForTheViewThenCountsEveryAssetOnceThenStartsGrowsFromTheCentreAndShows()
+	public void IntroWaitsForTheViewThenCountsEveryAssetOnceEvenAnEmptySheetThenStartsGrowsFromTheCentreAndShows()
 	{
 		Play p = Open();
 		BaseView view = new GameObject("view").AddComponent<BaseView>();
@@ -33,7 +33,8 @@ public class BasePopUpTests
 			Stage.Asset(sa, BasePageManager.AssetType.Sprite, "StoryPage/story1.png"),
 			Stage.Asset(sa, BasePageManager.AssetType.Texture2D, "no/such.png"),
 			Stage.Asset(BasePageManager.AssetPath.Resources, BasePageManager.AssetType.Sprites, "sheet"),
-			Stage.Asset(BasePageManager.AssetPath.Resources, BasePageManager.AssetType.Sprites, "sheet") };
+			Stage.Asset(BasePageManager.AssetPath.Resources, BasePageManager.AssetType.Sprites, "sheet"),
+			Stage.Asset(BasePageManager.AssetPath.Resources, BasePageManager.AssetType.Sprites, "no/sheet") };
 		Sprite a = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
 		a.name = "a";
 		Resources.Register("sheet/a", a);
