@@ -168,13 +168,10 @@ public class MakeupEyePopupController : BasePopUp
                     eyeshadowPaint.penMat.SetFloat("_Cutoff", 0.99f);
                     tempeyeshadowPaint.penMat.SetFloat("_Cutoff", 0.99f);
 
-                    if (handTip.gameObject.activeSelf)
+                    if (handTip && handTip.gameObject.activeSelf)
                     {
                         handTip.gameObject.SetActive(false);
                     }
-
-                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendSrc", 5);
-                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendDst", 10);
                 }
 
                 if (Input.GetMouseButton(0))
@@ -183,6 +180,9 @@ public class MakeupEyePopupController : BasePopUp
                     // canvas is stamped onto it with normal drawing, and the temp canvas is
                     // cleared so each frame starts empty.
                     eyeshadowPaint.isErase = true;
+
+                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendSrc", 5);
+                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendDst", 10);
 
                     eyeshadowPaint.Drawing(Input.mousePosition);
                     tempeyeshadowPaint.Drawing(Input.mousePosition);
@@ -212,7 +212,7 @@ public class MakeupEyePopupController : BasePopUp
                     lisptickPaint.penMat.SetFloat("_Cutoff", 0.99f);
                     templisptickPaint.penMat.SetFloat("_Cutoff", 0.99f);
 
-                    if (handTip.gameObject.activeSelf)
+                    if (handTip && handTip.gameObject.activeSelf)
                     {
                         handTip.gameObject.SetActive(false);
                     }

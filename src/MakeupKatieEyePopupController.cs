@@ -180,7 +180,7 @@ public class MakeupKatieEyePopupController : BasePopUp
                 tempeyeshadowPaint.penMat.SetFloat("_Cutoff", 0.99f);
 
                 // The hand hint hides on the first touch.
-                if (handTip.gameObject.activeSelf)
+                if (handTip && handTip.gameObject.activeSelf)
                 {
                     handTip.gameObject.SetActive(false);
                 }
@@ -217,7 +217,7 @@ public class MakeupKatieEyePopupController : BasePopUp
             {
                 lisptickPaint.penMat.SetFloat("_Cutoff", 0.99f);
                 templisptickPaint.penMat.SetFloat("_Cutoff", 0.99f);
-                if (handTip.gameObject.activeSelf)
+                if (handTip && handTip.gameObject.activeSelf)
                 {
                     handTip.gameObject.SetActive(false);
                 }

@@ -205,6 +205,19 @@ public class ToolTests
 	}
 
 	[Theory]
+	[InlineData("MakeupEyePopup")]
+	[InlineData("MakeupKatieEyePopup")]
+	public void AMakeupPopupWithNoHandHintStillPaints(string name)
+	{
+		Play p = Open();
+		BasePopUp pop = BasePopUp.Show<BasePopUp>(name, m_tool.transform);
+		pop.GetType().GetField("handTip").SetValue(pop, null);
+		p.Run("wait 3", "paint eyeshadowPaint 0.5", "click btnLipstick", "wait 1.5", "paint lisptickPaint 0.5");
+		Assert.DoesNotContain("exception", p.Text);
+		Assert.True(Play.Get<RenderTexturePainter>("lisptickPaint").coverage > 0);
+	}
+
+	[Theory]
 	[InlineData(false, 1)]
 	[InlineData(true, 0)]
 	public void AToolInAPageViewPassesItsDragsToTheViewWhichSettlesOnAPage(bool toolDrags, int page)
