@@ -32,7 +32,7 @@ namespace UnityEngine
 
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) {}
 
-		// Would copy screen pixels into the texture; the stand-in keeps no pixels.
+		// Would copy the pixels of RenderTexture.active (the screen when null); the stand-in keeps none.
 		public void ReadPixels(Rect source, int destX, int destY) {}
 	}
 
@@ -59,6 +59,9 @@ namespace UnityEngine
 		}
 
 		public bool autoGenerateMips { get; set; }
+
+		// What ReadPixels reads from; null is the screen.
+		public static RenderTexture active { get; set; }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
 		{
