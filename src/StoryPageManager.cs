@@ -101,7 +101,7 @@ public class StoryPageManager : GamePageManager
         btnSkip.gameObject.SetActive(true);
         // Kills any running scale tween first so a repeated show restarts from zero instead of
         // fighting the old tween.
-        btnSkip.DOKill();
+        btnSkip.transform.DOKill();
         btnSkip.raycastTarget = false;
         btnSkip.transform.localScale = Vector3.zero;
         btnSkip.transform.DOScale(1, 0.5f).SetEase(Ease.OutBack).OnComplete(() =>
@@ -112,7 +112,7 @@ public class StoryPageManager : GamePageManager
 
     void HideSkipAndText()
     {
-        btnSkip.DOKill();
+        btnSkip.transform.DOKill();
         btnSkip.transform.localScale = Vector3.zero;
         btnSkip.gameObject.SetActive(false);
         text.gameObject.SetActive(false);
@@ -196,8 +196,8 @@ public class StoryPageManager : GamePageManager
     }
 
     /// <summary>
-    /// StopAllCoroutines cancels the running page timer so it cannot also advance the page; it also
-    /// stops the score counters and StartAnim.
+    /// StopAllCoroutines cancels the running page timer so it cannot also advance the page or load
+    /// the map a second time; it also stops the score counters and StartAnim.
     /// </summary>
     private void Skip()
     {
@@ -213,6 +213,7 @@ public class StoryPageManager : GamePageManager
         }
         else
         {
+            StopAllCoroutines();
             AudioManager.Instance.StopMusicByPath(m_soundPath);
             Loading.Create("MapPage");
         }
