@@ -310,9 +310,9 @@ public class HallwayPageViewController : BaseView
         phone.DOLocalMoveX(80, 0.4f);
 
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1f, 0.2f);
-        // The phone is first sent to x = 80 and then awaited toward x = -85 over the same 0.4 s.
-        // Both tweens start on the same transform, so the later one governs where it ends up.
-        yield return phone.DOLocalMoveX(-85, 0.4f);
+        // The phone is first sent to x = 80, then over the next 0.4 s to x = -85; the ring starts
+        // once it is there.
+        yield return phone.DOLocalMoveX(-85, 0.4f).SetDelay(0.4f).WaitForCompletion();
 
         m_phoneSeq = DOTween.Sequence();
         // OnPlay fires when the sequence starts, so the looping ring sound starts once rather than
