@@ -20,8 +20,9 @@ public class CallPhonePopup : BasePopUp
         if (handTip)
         {
             handTip.gameObject.SetActive(true);
-            // This sequence has no handle; OnYesUp stops it with DOKill on the image.
+            // This sequence has no handle; it targets the image, so OnYesUp stops it with DOKill.
             var seq = DOTween.Sequence();
+            seq.SetTarget(handTip);
             seq.Append(handTip.DOFade(1, 0.5f));
             seq.Append(handTip.DOFade(0, 0.5f));
             seq.AppendInterval(0.3f);

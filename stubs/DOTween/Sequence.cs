@@ -32,6 +32,7 @@ namespace DG.Tweening
 
 		internal override bool Aims(Component target)
 		{
+			if (base.Aims(target)) return true;
 			foreach (Item item in m_items)
 				if (item.tween != null && item.tween.Aims(target)) return true;
 			return false;

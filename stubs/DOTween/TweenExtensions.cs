@@ -1,5 +1,5 @@
 // Stands in for DOTween's tween settings and controls (TweenSettingsExtensions, TweenExtensions):
-// delay, ease, loops, callbacks, sequence building, Play, Kill and WaitForCompletion.
+// delay, target, ease, loops, callbacks, sequence building, Play, Kill and WaitForCompletion.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -7,6 +7,9 @@ namespace DG.Tweening
 	public static class TweenSettingsExtensions
 	{
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.m_delay = delay; return t; }
+
+		// The component a DOKill on it (or on its transform) kills this tween by.
+		public static T SetTarget<T>(this T t, Component target) where T : Tween { t.m_target = target; return t; }
 
 		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.m_ease = ease; return t; }
 
