@@ -55,9 +55,9 @@ public class ClassUIController : MonoBehaviour {
 
         handTip.gameObject.SetActive(true);
 
-        // The colour is reset to opaque white because the last fade of a killed loop may have left
-        // it transparent.
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        // The colour is reset to clear white, whatever the last fade of a killed loop left it at, so
+        // the hand fades in.
+        handTip.GetComponentInChildren<Image>().color = new Color(1, 1, 1, 0);
         handTip.position = startPos;
 
         // Drawn last among its siblings so the hand stays above the other UI elements.

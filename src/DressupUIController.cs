@@ -55,8 +55,9 @@ public class DressupUIController : MonoBehaviour
         // once.
         m_HandTipQue.Kill(false);
         handTip.gameObject.SetActive(true);
-        // The image is reset to opaque because a killed loop may have left it mid-fade.
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        // The image is reset to clear white, as a killed loop may have left it mid-fade, so the hand
+        // fades in.
+        handTip.GetComponentInChildren<Image>().color = new Color(1, 1, 1, 0);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
 

@@ -76,8 +76,8 @@ public class HallwayUIController : MonoBehaviour
         m_HandTipQue.Kill();
 
         handTip.gameObject.SetActive(true);
-        // Resets a fade left at zero alpha by a sequence that was killed halfway.
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        // Resets a fade left halfway by a killed sequence to clear white, so the hand fades in.
+        handTip.GetComponentInChildren<Image>().color = new Color(1, 1, 1, 0);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
 

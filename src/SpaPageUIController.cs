@@ -47,11 +47,11 @@ public class SpaPageUIController : MonoBehaviour
     {
         m_HandTipQue.Kill ();
         handTip.gameObject.SetActive (true);
-        handTip.GetComponentInChildren<Image> ().color = Color.white;
+        handTip.GetComponentInChildren<Image> ().color = new Color (1, 1, 1, 0);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling ();
         m_HandTipQue = DOTween.Sequence ();
-        // The alpha is set to white first so that the fade-in to 1 starts from full opacity on
+        // The colour is set to clear white first so that the fade-in to 1 starts from nothing on
         // every show.
         m_HandTipQue.Append (handTip.GetComponentInChildren<Image> ().DOFade (1f, 0.2f));
         m_HandTipQue.Append (handTip.DOMove (endPos, during).SetEase (Ease.OutSine));
