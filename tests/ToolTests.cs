@@ -242,5 +242,8 @@ public class ToolTests
 		p.Run("wait 0.5");
 		Assert.Equal(page, view.currentPage);
 		Assert.Equal(-page * Screen.width, view.content.anchoredPosition.x, 1);
+		// Back home, the tool takes touches again.
+		p.Run("drag tool swipeTo");
+		Assert.DoesNotContain("not a raycast target", p.Text);
 	}
 }
