@@ -36,8 +36,11 @@ public class CallPhonePopup : BasePopUp
         // Input stays blocked for the 3.5 s dial tone, until Anim finishes.
         BlockLayer.Show("BlockLayer2");
         obg.enabled = false;
-        handTip.DOKill(false);
-        handTip.gameObject.SetActive(false);
+        if (handTip)
+        {
+            handTip.DOKill(false);
+            handTip.gameObject.SetActive(false);
+        }
         AudioManager.Instance.PlaySoundEffect("effect/Telephone dial tone");
         StartCoroutine(Anim());
     }

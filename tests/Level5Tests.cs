@@ -27,6 +27,16 @@ public class Level5Tests
 	}
 
 	[Fact]
+	public void TheCallPopupWithNoHandHintStillDials()
+	{
+		Play p = Stage.Open(c => { });
+		CallPhonePopup pop = BasePopUp.Show<CallPhonePopup>("Callphonepopup");
+		pop.handTip = null;
+		p.Run("wait 3", "click btnYes", "wait 0.5");
+		Assert.Contains("audio play effect/Telephone dial tone", p.Text);
+	}
+
+	[Fact]
 	public void ATearWipedPartWayStaysAndOneWipedAwayLeavesStep1ToTheOther()
 	{
 		Play p = new Play("Level5").Run("wait 15.5", "drag phone model", "wait 4.5", "click btnClose", "wait 8.5", "drag Tool1 tear1 1.4", "wait 1");
