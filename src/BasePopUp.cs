@@ -99,8 +99,8 @@ public class BasePopUp : MonoBehaviour
 		} else {
 			// With no textures listed, completion is driven by DynamicAsset progress reaching
 			// exactly 1.
-			DynamicAsset.Init (dynamicAssets, null, delegate (float pro) {
-				if (pro == 1) {
+			DynamicAsset.Init (dynamicAssets, null, delegate (float progress) {
+				if (progress == 1) {
 					StartCoroutine (PreLoadComplete ());
 				}
 			});
@@ -147,17 +147,17 @@ public class BasePopUp : MonoBehaviour
 			// still matches.
 			m_loadIndex += 1;
 		} else {
-			bool check = true;
+			bool needLoad = true;
 			if (asset.type == BasePageManager.AssetType.Texture2D) {
 				if (loadedTexture2D.ContainsKey (asset.path)) {
-					check = false;
+					needLoad = false;
 				}
 			} else if (asset.type == BasePageManager.AssetType.Sprite) {
 				if (loadedSprite.ContainsKey (asset.path)) {
-					check = false;
+					needLoad = false;
 				}
 			}
-			if (check) {
+			if (needLoad) {
 				WWW www = new WWW (FileUtil.streamingAssetPath + asset.path);
 				yield return www;
 				if (www.error == null || www.error.Length == 0) {
@@ -176,8 +176,7 @@ public class BasePopUp : MonoBehaviour
                         texture.filterMode = FilterMode.Bilinear;                                         
                         loadedTexture2D [asset.path] = texture;
 						if (asset.type == BasePageManager.AssetType.Sprite) {
-							Sprite sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), asset.pivot, 100, 0, asset.meshType);
-							loadedSprite [asset.path] = sprite;
+							loadedSprite [asset.path] = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), asset.pivot, 100, 0, asset.meshType);
 						}
 						break;
 					}
@@ -253,25 +252,25 @@ public class BasePopUp : MonoBehaviour
 		www.Dispose ();
 	}
 
-	protected IEnumerator LoadSpriteAndReplace (string url, Image sr, Action<Texture2D> callBack = null)
+	protected IEnumerator LoadSpriteAndReplace (string url, Image image, Action<Texture2D> callBack = null)
 	{
 		WWW www = new WWW (FileUtil.streamingAssetPath + url);
 		yield return www;
 		if (www.isDone) {
-			if (sr) {
-				if (sr.sprite && !sr.sprite.packed && sr.sprite.texture) {
-					DestroyImmediate (sr.sprite.texture, false);
-					DestroyImmediate (sr.sprite, false);
+			if (image) {
+				if (image.sprite && !image.sprite.packed && image.sprite.texture) {
+					DestroyImmediate (image.sprite.texture, false);
+					DestroyImmediate (image.sprite, false);
 				} else {
-					sr.sprite = null;
+					image.sprite = null;
 				}
 			}
 			if (www.error == null || www.error.Length == 0) {
 				Texture2D texture = www.textureNonReadable;
 				texture.wrapMode = TextureWrapMode.Clamp;
-				if (sr) {
-					sr.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100, 0, SpriteMeshType.FullRect);
-					sr.SetNativeSize ();
+				if (image) {
+					image.sprite = Sprite.Create (texture, new Rect (0, 0, texture.width, texture.height), Vector2.one * 0.5f, 100, 0, SpriteMeshType.FullRect);
+					image.SetNativeSize ();
 				}
 				texture.name = url;
 				if (callBack != null) {
@@ -286,18 +285,18 @@ public class BasePopUp : MonoBehaviour
 		www.Dispose ();
 	}
 
-	protected IEnumerator LoadSpriteAndReplace (string url, RawImage sr, Action<Texture2D> callBack = null)
+	protected IEnumerator LoadSpriteAndReplace (string url, RawImage rawImage, Action<Texture2D> callBack = null)
 	{
 		WWW www = new WWW (FileUtil.streamingAssetPath + url);
 		yield return www;
 		if (www.isDone) {
-			if (sr && sr.texture) {
-				DestroyImmediate (sr.texture, false);
+			if (rawImage && rawImage.texture) {
+				DestroyImmediate (rawImage.texture, false);
 			} 
 			if (www.error == null || www.error.Length == 0) {
 				Texture2D texture = www.textureNonReadable;
 				texture.wrapMode = TextureWrapMode.Clamp;
-				sr.texture = texture;
+				rawImage.texture = texture;
 				texture.name = url;
 				if (callBack != null) {
 					callBack (texture);

@@ -15,8 +15,8 @@ public class CakePopup : BasePopUp
     public Image shaden;
     private List<Transform> m_Childs = new List<Transform>();
 
-    private int m_Count;
-    private int m_index;
+    private int m_placedCount;
+    private int m_droppedCount;
     protected override void OnStart()
     {
         base.OnStart();
@@ -73,15 +73,15 @@ public class CakePopup : BasePopUp
     }
 
     /// <summary>
-    /// m_index counts drops at once. m_Count counts finished animations, and only m_Count triggers
-    /// completion.
+    /// m_droppedCount counts drops at once. m_placedCount counts finished animations, and only
+    /// m_placedCount triggers completion.
     /// </summary>
     public void OnPartHover(CollisionTriggerTool tool)
     {
-        m_index++;
-        if (m_index == bottomPartsPoints.childCount)
+        m_droppedCount++;
+        if (m_droppedCount == bottomPartsPoints.childCount)
         {
-            closeBtn.GetComponent<UITouchScale>().enabled = false;
+            closeBtn.enabled = false;
         }
         Transform part = tool.transform;
         Transform dest = tool.currentCollider.transform;
@@ -104,8 +104,8 @@ public class CakePopup : BasePopUp
                 CoffeePageManager.Instance.togetherParticle.Play();
 
                 AudioManager.Instance.PlaySoundEffect("UI/shiny", 1);
-                m_Count++;
-                if (m_Count == bottomPartsPoints.childCount)
+                m_placedCount++;
+                if (m_placedCount == bottomPartsPoints.childCount)
                 {
                     BlockLayer.Show("BlockLayer2");
                     StartCoroutine(Complete());

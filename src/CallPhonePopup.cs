@@ -31,11 +31,11 @@ public class CallPhonePopup : BasePopUp
         }
     }
 
-    public void OnYesUp (UITouchScale obg)
+    public void OnYesUp (UITouchScale button)
     {
         // Input stays blocked for the 3.5 s dial tone, until Anim finishes.
         BlockLayer.Show("BlockLayer2");
-        obg.enabled = false;
+        button.enabled = false;
         if (handTip)
         {
             handTip.DOKill(false);

@@ -60,11 +60,11 @@ public class CoffeePopupCtr : BasePopUp
     bool    m_enableMove = false;
     Vector3 m_mixToolOrigin;
     
-    float m_offsetCount = 0;
+    float m_flipCount = 0;
 
     bool m_isLeft = false;
 
-    bool m_canPlay = false;
+    bool m_isPlaying = false;
 
     protected override void OnStart()
     {
@@ -187,7 +187,7 @@ public class CoffeePopupCtr : BasePopUp
     {
         // The handler unsubscribes itself so it runs once, after the spoon's return tween.
         drager.OnTweenOverAction -= OnSpoonBack1;
-        drager.GetComponent<UGUIDrag>().enabled = false;
+        drager.enabled = false;
 
 
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
@@ -220,11 +220,11 @@ public class CoffeePopupCtr : BasePopUp
 
         tool.SetDragEnable(false);
 
-        var seque = DOTween.Sequence();
+        var seq = DOTween.Sequence();
 
-        seque.Append(trans.DOLocalMove(new Vector3(77, 122), 0.5f));
-        seque.Append(trans.DOLocalRotate(new Vector3(0, 0, 45f), 0.5f));
-        seque.AppendCallback(() =>
+        seq.Append(trans.DOLocalMove(new Vector3(77, 122), 0.5f));
+        seq.Append(trans.DOLocalRotate(new Vector3(0, 0, 45f), 0.5f));
+        seq.AppendCallback(() =>
         {
             waterParticle.gameObject.SetActive(true);
             waterParticle.Play();
@@ -232,21 +232,21 @@ public class CoffeePopupCtr : BasePopUp
             AudioManager.Instance.PlaySoundEffect("effect/Pour Cereal");
         });
 
-        seque.AppendInterval(1.5f);
+        seq.AppendInterval(1.5f);
 
         // Vector3.one turns the kettle back to about one degree per axis, near upright.
-        seque.Append(trans.DOLocalRotate(Vector3.one, 0.5f));
+        seq.Append(trans.DOLocalRotate(Vector3.one, 0.5f));
 
-        seque.Append(trans.DOLocalMoveX(600, 0.5f).OnPlay(() =>
+        seq.Append(trans.DOLocalMoveX(600, 0.5f).OnPlay(() =>
         {
             AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
         }));
 
-        seque.Append(candys.DOLocalMoveX(130, 0.5f).OnPlay(() =>
+        seq.Append(candys.DOLocalMoveX(130, 0.5f).OnPlay(() =>
         {
             AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
         }));
-        seque.Play().OnComplete(() =>
+        seq.Play().OnComplete(() =>
         {
             if (HandTip)
             {
@@ -329,14 +329,14 @@ public class CoffeePopupCtr : BasePopUp
                                 // the same cube; it is cleared when the drop ends.
                                 m_colMixCup = true;
                                 AudioManager.Instance.PlaySoundEffect("effect/ice drop", 1, 0.4f);
-                                var prt = mixTool.transform.Find("image");
+                                var cupImage = mixTool.transform.Find("image");
                                 var seq = DOTween.Sequence();
                                 seq.Append(candy.transform.DOLocalMove(new Vector3(-127, 102), 0.5f));
                                 seq.AppendCallback(() =>
                                 {
                                     // The cube is moved under the cup image and made first sibling
                                     // so it drops behind the cup's other layers.
-                                    candy.transform.SetParent(prt);
+                                    candy.transform.SetParent(cupImage);
                                     candy.transform.SetAsFirstSibling();
                                 });
 
@@ -381,19 +381,19 @@ public class CoffeePopupCtr : BasePopUp
         // one. Holding the phone still or tilting one way returns here without progress.
         if (m_enableMove)
         {
-            Vector3 axx = Vector3.zero;
-            axx.z = Input.acceleration.x;
+            Vector3 euler = Vector3.zero;
+            euler.z = Input.acceleration.x;
 
             // m_isLeft remembers the side of the last counted swing, so the first reading at zero
             // or above always counts and then only a negative reading can count next.
-            if (axx.z >= 0 && !m_isLeft)
+            if (euler.z >= 0 && !m_isLeft)
             {
-                axx.z  = 1f;
+                euler.z  = 1f;
                 m_isLeft = true;
             }
-            else if (axx.z < 0 && m_isLeft)
+            else if (euler.z < 0 && m_isLeft)
             {
-                axx.z  = -1;
+                euler.z  = -1;
                 m_isLeft = false;
             }
             else
@@ -401,17 +401,17 @@ public class CoffeePopupCtr : BasePopUp
                 return;
             }
 
-            m_offsetCount += 1;
+            m_flipCount += 1;
 
             // The mug swings a fixed 15 degrees to the side of the latest flip, whatever the tilt
             // strength.
-            axx.z = axx.z * 15f;
+            euler.z = euler.z * 15f;
 
-            mixTool.transform.localRotation = Quaternion.Euler(axx);
+            mixTool.transform.localRotation = Quaternion.Euler(euler);
 
             // Progress grows by 0.01 per counted flip, so about 100 flips finish stirring; the
             // 0.99 check below fires on the 100th because the float may not reach exactly 1.
-            proBar.progress = m_offsetCount / 100f;
+            proBar.progress = m_flipCount / 100f;
             PlayEffectSoundDelay("effect/Shake water bottle", 3.6f);
             // The phone hint is removed once progress passes 0.2, roughly 21 flips; nulling it
             // stops a second destroy on later frames.
@@ -427,7 +427,7 @@ public class CoffeePopupCtr : BasePopUp
                 proBar.progress = 1f;
                 proBar.transform.DOScale(Vector3.zero, 0.3f);
                 m_enableMove = false;
-                mixTool.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                mixTool.transform.localRotation = Quaternion.Euler(Vector3.zero);
 
                 coffeeFen.gameObject.SetActive(false);
 
@@ -459,24 +459,24 @@ public class CoffeePopupCtr : BasePopUp
     }
 
     /// <summary>
-    /// Plays the sound at most once per delay window: m_canPlay is set when the sound starts and
+    /// Plays the sound at most once per delay window: m_isPlaying is set when the sound starts and
     /// cleared after the interval, so calls made meanwhile do nothing. With 3.6 seconds the shake
     /// loop is not restarted on every flip.
     /// </summary>
     public void PlayEffectSoundDelay(string url, float delay)
     {
-        if (!m_canPlay)
+        if (!m_isPlaying)
         {
-            var tweenner = DOTween.Sequence();
-            tweenner.AppendCallback(() =>
+            var seq = DOTween.Sequence();
+            seq.AppendCallback(() =>
             {
                 AudioManager.Instance.PlaySoundEffect(url);
-                m_canPlay = true;
+                m_isPlaying = true;
             });
-            tweenner.AppendInterval(delay);
-            tweenner.AppendCallback(() =>
+            seq.AppendInterval(delay);
+            seq.AppendCallback(() =>
             {
-                m_canPlay = false;
+                m_isPlaying = false;
             });
         }
     }
@@ -516,14 +516,14 @@ public class CoffeePopupCtr : BasePopUp
         var mixTrans = tool.currentCollider.GetComponent<Transform>();
 
         tool.SetDragEnable(false);
-        var seque = DOTween.Sequence();
+        var seq = DOTween.Sequence();
 
-        seque.Append(trans.DOLocalMove(new Vector3(16, 89), 0.5f));
+        seq.Append(trans.DOLocalMove(new Vector3(16, 89), 0.5f));
 
         // Rotating to 100 degrees tips the tool past horizontal so the pour looks complete.
-        seque.Append(trans.DOLocalRotate(new Vector3(0, 0, 100f),
+        seq.Append(trans.DOLocalRotate(new Vector3(0, 0, 100f),
                                          0.5f));
-        seque.AppendCallback(() =>
+        seq.AppendCallback(() =>
         {
             coffeeParticle.gameObject.SetActive(true);
             coffeeParticle.Play();
@@ -533,15 +533,15 @@ public class CoffeePopupCtr : BasePopUp
             AudioManager.Instance.PlaySoundEffect("effect/milk");
         });
 
-        seque.AppendInterval(1.5f);
-        seque.Append(trans.DOLocalRotate(Vector3.one, 0.5f));
+        seq.AppendInterval(1.5f);
+        seq.Append(trans.DOLocalRotate(Vector3.one, 0.5f));
 
-        seque.Append(trans.DOLocalMoveX(600, 0.5f).OnPlay(() =>
+        seq.Append(trans.DOLocalMoveX(600, 0.5f).OnPlay(() =>
         {
             AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
         }));
 
-        seque.AppendCallback(() =>
+        seq.AppendCallback(() =>
         {
             milk.DOFade(1, 2f);
 
@@ -549,14 +549,14 @@ public class CoffeePopupCtr : BasePopUp
             CoffeePageManager.Instance.togetherParticle.Play();
             AudioManager.Instance.PlaySoundEffect("UI/shiny");
         });
-        seque.AppendInterval(2);
+        seq.AppendInterval(2);
 
 
-        seque.Append(mixTrans.DOLocalMoveX(0, 0.5f).OnPlay(() =>
+        seq.Append(mixTrans.DOLocalMoveX(0, 0.5f).OnPlay(() =>
         {
             AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
         }));
-        seque.Play().OnComplete(() =>
+        seq.Play().OnComplete(() =>
         {
             // Input is blocked from here until Complete removes the layer just before closing.
             BlockLayer.Show("BlockLayer2");

@@ -283,11 +283,11 @@ public class DressupViewController : BaseView
 
         //口红
         s_lipstickCanvas.canvasMat.mainTexture = ctr.lisptickPaint.canvasMat.mainTexture;
-        s_lipstickCanvas.canvasMat.SetFloat("_BlendSrc", 5f);
+        s_lipstickCanvas.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
         s_lipstickCanvas.maskTexture = ctr.lisptickPaint.maskTexture;
         //眼影
         s_eyeShadow.canvasMat.mainTexture = ctr.eyeshadowPaint.canvasMat.mainTexture;
-        s_eyeShadow.canvasMat.SetFloat("_BlendSrc", 5f);
+        s_eyeShadow.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
         s_eyeShadow.maskTexture = ctr.eyeshadowPaint.maskTexture;
 
         s_eyelash.sprite = ctr.eyelash.sprite;
@@ -338,11 +338,11 @@ public class DressupViewController : BaseView
 
         //口红
         k_lipstickCanvas.canvasMat.mainTexture = ctr.lisptickPaint.canvasMat.mainTexture;
-        k_lipstickCanvas.canvasMat.SetFloat("_BlendSrc", 5f);
+        k_lipstickCanvas.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
         k_lipstickCanvas.maskTexture = ctr.lisptickPaint.maskTexture;
         //眼影
         k_eyeShadow.canvasMat.mainTexture = ctr.eyeshadowPaint.canvasMat.mainTexture;
-        k_eyeShadow.canvasMat.SetFloat("_BlendSrc", 5f);
+        k_eyeShadow.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
         k_eyeShadow.maskTexture = ctr.eyeshadowPaint.maskTexture;
 
         k_eyelash.sprite = ctr.eyelash.sprite;

@@ -215,11 +215,11 @@ public class HallwayPageViewController : BaseView
 
 
         lipstickCanvas.canvasMat.mainTexture = ctr.lisptickPaint.canvasMat.mainTexture;
-        lipstickCanvas.canvasMat.SetFloat("_BlendSrc", 5);
+        lipstickCanvas.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
         lipstickCanvas.maskTexture = ctr.lisptickPaint.maskTexture;
 
         eyeShadow.canvasMat.mainTexture = ctr.eyeshadowPaint.canvasMat.mainTexture;
-        eyeShadow.canvasMat.SetFloat("_BlendSrc", 5);
+        eyeShadow.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
         eyeShadow.maskTexture = ctr.eyeshadowPaint.maskTexture;
 
         blusher.sprite = ctr.blusher.sprite;

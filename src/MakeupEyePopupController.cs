@@ -181,16 +181,16 @@ public class MakeupEyePopupController : BasePopUp
                     // cleared so each frame starts empty.
                     eyeshadowPaint.isErase = true;
 
-                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendSrc", 5);
-                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendDst", 10);
+                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
+                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendDst", (float)UnityEngine.Rendering.BlendMode.OneMinusSrcAlpha);
 
                     eyeshadowPaint.Drawing(Input.mousePosition);
                     tempeyeshadowPaint.Drawing(Input.mousePosition);
 
                     // Blend values 5/10 apply while the temp painter draws. They are reset to 1/0
                     // before its canvas is stamped onto the main texture.
-                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendSrc", 1);
-                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendDst", 0);
+                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.One);
+                    tempeyeshadowPaint.canvasMat.SetFloat("_BlendDst", (float)UnityEngine.Rendering.BlendMode.Zero);
 
                     eyeshadowPaint.isErase = false;
                     eyeshadowPaint.ClickDraw(Camera.main.WorldToScreenPoint(tempeyeshadowPaint.transform.position), Camera.main, eyeshadowPaint.renderTexture, 1, tempeyeshadowPaint.canvasMat);
@@ -222,14 +222,14 @@ public class MakeupEyePopupController : BasePopUp
                 {
                     lisptickPaint.isErase = true;
 
-                    templisptickPaint.canvasMat.SetFloat("_BlendSrc", 5);
-                    templisptickPaint.canvasMat.SetFloat("_BlendDst", 10);
+                    templisptickPaint.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.SrcAlpha);
+                    templisptickPaint.canvasMat.SetFloat("_BlendDst", (float)UnityEngine.Rendering.BlendMode.OneMinusSrcAlpha);
 
                     lisptickPaint.Drawing(Input.mousePosition);
                     templisptickPaint.Drawing(Input.mousePosition);
 
-                    templisptickPaint.canvasMat.SetFloat("_BlendSrc", 1);
-                    templisptickPaint.canvasMat.SetFloat("_BlendDst", 0);
+                    templisptickPaint.canvasMat.SetFloat("_BlendSrc", (float)UnityEngine.Rendering.BlendMode.One);
+                    templisptickPaint.canvasMat.SetFloat("_BlendDst", (float)UnityEngine.Rendering.BlendMode.Zero);
 
                     lisptickPaint.isErase = false;
                     lisptickPaint.ClickDraw(Camera.main.WorldToScreenPoint(templisptickPaint.transform.position), Camera.main, lisptickPaint.renderTexture, 1, templisptickPaint.canvasMat);

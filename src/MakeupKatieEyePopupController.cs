@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using FilterMode = UnityEngine.FilterMode;
 
 /// <summary>
 /// Makeup popup. Eyeshadow and lipstick are painted on paired main and temp canvases; blusher and

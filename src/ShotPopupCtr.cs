@@ -55,14 +55,14 @@ public class ShotPopupCtr : BasePopUp {
         // example, a 1920×1080 image with screenY 10 becomes 1955.6 × 1100.
         image.rectTransform.sizeDelta = new Vector2(screenY * 110f / imgY * imgX, screenY * 110f);
         yield return new WaitForEndOfFrame();
-        Texture2D png = new Texture2D(_rt.width, _rt.height, TextureFormat.ARGB32, false);        
+        Texture2D capture = new Texture2D(_rt.width, _rt.height, TextureFormat.ARGB32, false);        
         RenderTexture.active = _rt;
-        png.ReadPixels(new Rect(0, 0, _rt.width, _rt.height), 0, 0);
+        capture.ReadPixels(new Rect(0, 0, _rt.width, _rt.height), 0, 0);
         RenderTexture.active = null;
 
         // m_bytes stays null until this line runs. OnDownload reads its Length.
-        m_bytes = png.EncodeToJPG(90);
-        Destroy(png);
+        m_bytes = capture.EncodeToJPG(90);
+        Destroy(capture);
     }
     protected override void OnShow()
     {
