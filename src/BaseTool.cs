@@ -168,9 +168,9 @@ public class BaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, IEndDra
     private void ShowVideoAlert()
     {
 		// The popup stores this tool's id and calls OnUnlock once the video unlock succeeds.
-		IapPopUp dpu = BasePopUp.Show<IapPopUp>("MiniIapPopup",null);
-        dpu.shopType = iapShopType;
-		dpu.SetVideoUnlockCallback(id,OnUnlock);
+		IapPopUp popUp = BasePopUp.Show<IapPopUp>("MiniIapPopup",null);
+        popUp.shopType = iapShopType;
+		popUp.SetVideoUnlockCallback(id,OnUnlock);
     }
     
     /// <summary>       //用钱解锁.
@@ -180,10 +180,10 @@ public class BaseTool : MonoBehaviour,IPointerClickHandler,IDragHandler, IEndDra
     {
         // Requires a scene object tagged "Canvas"; if none exists, FindGameObjectWithTag returns
         // null and the .transform access throws.
-        Transform canvasTrans = Instantiate(Resources.Load<Transform>("IapPopUp"));
-        canvasTrans.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
-        canvasTrans.localScale = Vector3.one;
-        canvasTrans.localPosition = Vector3.zero;
+        Transform popUpTrans = Instantiate(Resources.Load<Transform>("IapPopUp"));
+        popUpTrans.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
+        popUpTrans.localScale = Vector3.one;
+        popUpTrans.localPosition = Vector3.zero;
     }
 
     /// <summary>
