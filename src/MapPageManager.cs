@@ -26,8 +26,7 @@ public class MapPageManager : GamePageManager
     {
         // The first map visit only sets ShowAD and enters the module with false; later visits pass
         // true unless ads were removed by purchase.
-        bool isLvUnlock = DataManger.instance.ShowAD;
-        if (!isLvUnlock)
+        if (!DataManger.instance.ShowAD)
         {
             DataManger.instance.ShowAD = true;
             ModuleManager.Instance.EnterModule("comb1.0_map", false);

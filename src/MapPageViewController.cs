@@ -110,7 +110,7 @@ public class MapPageViewController : MonoBehaviour
             MapPageManager.Instance.togetherParticle.Play();
 
             Sequence seq = DOTween.Sequence();
-            Vector3 localScale = new Vector3(1, 1, 1);
+            Vector3 localScale = Vector3.one;
             float delta = 0.3f;
             float time = 0.5f;
 
@@ -133,8 +133,7 @@ public class MapPageViewController : MonoBehaviour
                 // 2 to 4 takes indices 2 to 6.
                 for (int i = ((s * 2) - 2); i < ((e * 2) - 1); i++)
                 {
-                    var n = road.GetChild(i);
-                    m_PathNodes.Add(n);
+                    m_PathNodes.Add(road.GetChild(i));
                 }
 
                 // The nodes are collected low to high, so moving to a lower level walks them
@@ -188,9 +187,9 @@ public class MapPageViewController : MonoBehaviour
         StartCoroutine(GoNextScene(sceneName));
     }
 
-    public IEnumerator GoNextScene(string lv)
+    public IEnumerator GoNextScene(string sceneName)
     {
         yield return new WaitForSeconds(1.5f);
-        Loading.Create(lv, 0f);
+        Loading.Create(sceneName, 0f);
     }
 }

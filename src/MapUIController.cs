@@ -28,13 +28,13 @@ public class MapUIController : MonoBehaviour
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0.2f);
     }
 
-    void OnAudioChange(bool flag)
+    void OnAudioChange(bool mute)
     {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
-        // flag true means muted: stores 0 and silences the listener; false stores 1 and restores
+        // Muting stores 0 and silences the listener; unmuting stores 1 and restores
         // full volume.
-        PlayerPrefs.SetInt("audio", flag ? 0 : 1);
-        AudioListener.volume = flag ? 0 : 1;
+        PlayerPrefs.SetInt("audio", mute ? 0 : 1);
+        AudioListener.volume = mute ? 0 : 1;
         PlayerPrefs.Save();
     }
 }

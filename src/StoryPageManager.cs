@@ -277,13 +277,11 @@ public class StoryPageManager : GamePageManager
     /// scores of 1000 or more give a multi-digit first group.
     /// </summary>
     public string GetScoreFromInteger(int score){
-        string tempString="0 0 0";
-        int Num1=score%10;
+        int ones=score%10;
       
-        int Num2=score/10%10;
-        int Num3=score/100;
-        tempString = string.Format("{0} {1} {2}",Num3, Num2,Num1);
-        return tempString;
+        int tens=score/10%10;
+        int hundreds=score/100;
+        return string.Format("{0} {1} {2}",hundreds, tens,ones);
     }
 
     protected IEnumerator LoadSpriteAndReplace(string url, SpriteRenderer sr, Action<Texture2D> callBack = null)
@@ -305,8 +303,7 @@ public class StoryPageManager : GamePageManager
                 texture.wrapMode = TextureWrapMode.Clamp;
                 // The sprite rect is fixed at 768×1136, so each background image must be at least
                 // that size.
-                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, 768, 1136), Vector2.one / 2);
-                sr.sprite = sprite;
+                sr.sprite = Sprite.Create(texture, new Rect(0, 0, 768, 1136), Vector2.one / 2);
                 texture.name = url;
                 if (callBack != null) { callBack(texture); }
             }
@@ -318,22 +315,22 @@ public class StoryPageManager : GamePageManager
         www.Dispose();
     }
 
-    protected IEnumerator LoadSpriteAndReplace(string url, RawImage sr, Action<Texture2D> callBack = null)
+    protected IEnumerator LoadSpriteAndReplace(string url, RawImage rawImage, Action<Texture2D> callBack = null)
     {
         WWW www = new WWW(FileUtil.streamingAssetPath + url);
         yield return www;
         if (www.isDone)
         {
-            if (sr && sr.texture)
+            if (rawImage && rawImage.texture)
             {
-                DestroyImmediate(sr.texture, false);
+                DestroyImmediate(rawImage.texture, false);
             }
 
             if (www.error == null || www.error.Length == 0)
             {
                 Texture2D texture = www.textureNonReadable;
                 texture.wrapMode = TextureWrapMode.Clamp;
-                sr.texture = texture;
+                rawImage.texture = texture;
                 texture.name = url;
                 if (callBack != null) { callBack(texture); }
             }
