@@ -13,7 +13,7 @@ public class ClassStoryViewCtr : BaseView
 
 	string m_AmodelAnim;
 	string m_BmodelAnim;
-	string m_talkPath;
+	string m_talkText;
 	string m_talkVoPath;
 	int m_index;
 	bool m_Atalk;
@@ -43,7 +43,7 @@ public class ClassStoryViewCtr : BaseView
 		case 0: {
 				m_AmodelAnim = "shuohua1";
 				m_BmodelAnim = "daiji1";
-				m_talkPath = "Where are you going, Serena?";
+				m_talkText = "Where are you going, Serena?";
 				m_talkVoPath = "Level2/elaine2-1";
 				m_Atalk = true;
 			} 
@@ -51,7 +51,7 @@ public class ClassStoryViewCtr : BaseView
 		case 1:	{
 				m_AmodelAnim = "shuohua2";
 				m_BmodelAnim = "shuohua1";
-				m_talkPath = "Katie and I are going shopping. Do you wanna join us?";
+				m_talkText = "Katie and I are going shopping. Do you wanna join us?";
 				m_talkVoPath = "Level2/serena2-1";
 				m_Atalk = false;
 			}
@@ -59,7 +59,7 @@ public class ClassStoryViewCtr : BaseView
 		case 2: {
 				m_AmodelAnim = "shuohua3";
 				m_BmodelAnim = "shuohua2";
-				m_talkPath = "Serena has changed. ";
+				m_talkText = "Serena has changed. ";
 				m_talkVoPath = "Level2/elaine2-2";
 				m_Atalk = true;
 			}
@@ -74,9 +74,9 @@ public class ClassStoryViewCtr : BaseView
 		}
 		talkUIController.gameObject.SetActive (true);
 		if (m_Atalk) {
-			talkUIController.ShowLeft (m_talkPath, m_talkVoPath, false);
+			talkUIController.ShowLeft (m_talkText, m_talkVoPath, false);
 		} else {
-			talkUIController.ShowRight (m_talkPath, m_talkVoPath, false);
+			talkUIController.ShowRight (m_talkText, m_talkVoPath, false);
 		}
 		if (m_index != 2) {
 			serenaAnim.Play (m_BmodelAnim);

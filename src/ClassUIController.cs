@@ -187,10 +187,9 @@ public class ClassUIController : MonoBehaviour {
 
     public void OnClickNext()
     {
-        var baseTouchScale = nextBtn.GetComponent<UITouchScale>();
         // Touch scaling is turned off so its scaling does not interfere with the button sliding
         // away.
-        baseTouchScale.enabled = false;
+        nextBtn.GetComponent<UITouchScale>().enabled = false;
         nextBtn.DOAnchorPosY(55, 0.2f).SetEase(Ease.OutBack).SetDelay(0.1f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", delay: 0.2f);
         HideProgress();

@@ -58,7 +58,7 @@ public class CoffeeViewController : BaseView {
         // icon named "x_2" loads "3.png". int.Parse throws if that part is not a number.
         var pic = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1))+1;
         StartCoroutine(LoadSpriteAndReplace(string.Format("Level4/tablecloth/{0}.png", pic),tableCloth));
-        GamePageManager.gamePageInstance.SetSounds(new[]{"lv1/perfect","lv1/amazing","lv1/stunning"});
+        GamePageManager.gamePageInstance.SetSounds("lv1/perfect","lv1/amazing","lv1/stunning");
         GamePageManager.gamePageInstance.PlayRandomSound();
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
         CoffeePageManager.Instance.togetherParticle.transform.position = new Vector3(0.4f,-1.8f,0);
@@ -86,7 +86,7 @@ public class CoffeeViewController : BaseView {
     {
         var pic = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1))+1;
         StartCoroutine(LoadSpriteAndReplace(string.Format("Level4/decoration/{0}.png", pic),flower));
-        GamePageManager.gamePageInstance.SetSounds(new[]{"lv1/perfect","lv1/amazing","lv1/stunning"});
+        GamePageManager.gamePageInstance.SetSounds("lv1/perfect","lv1/amazing","lv1/stunning");
         GamePageManager.gamePageInstance.PlayRandomSound();
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
         CoffeePageManager.Instance.togetherParticle.transform.position = new Vector3(0.4f,-0.5f,0);
@@ -220,7 +220,7 @@ public class CoffeeViewController : BaseView {
 
     private string m_AmodelAnim;
     private string m_BmodelAnim;
-    private string m_talkPath;
+    private string m_talkText;
     private string m_talkVoPath;
     private int m_index = 0;
 
@@ -234,28 +234,28 @@ public class CoffeeViewController : BaseView {
             case 0:
                 m_AmodelAnim = "0";
                 m_BmodelAnim = "katie4-1";
-                m_talkPath = "Do you really like Nate?";
+                m_talkText = "Do you really like Nate?";
                 m_talkVoPath = "Level4/katie4-1";
                 m_Atalk = false;
                 break;
             case 1:
                 m_AmodelAnim= "serena4-1";
                 m_BmodelAnim = "0";
-                m_talkPath = "I am not sure.";
+                m_talkText = "I am not sure.";
                 m_talkVoPath = "Level4/serena4-1";
                 m_Atalk = true;
                 break;
             case 2:
                 m_AmodelAnim = "0";
                 m_BmodelAnim = "katie4-2";
-                m_talkPath = "So, are you dating him, like boyfriend and girlfriend?";
+                m_talkText = "So, are you dating him, like boyfriend and girlfriend?";
                 m_talkVoPath = "Level4/katie4-2";
                 m_Atalk = false;
                 break;
             case 3:
                 m_AmodelAnim= "serena4-2";
                 m_BmodelAnim = "0";
-                m_talkPath = "No, actually, my initial intention was to use Nate to get back at Regina.";
+                m_talkText = "No, actually, my initial intention was to use Nate to get back at Regina.";
                 m_talkVoPath = "Level4/serena4-2";
                 m_Atalk = true;
                 break;
@@ -263,11 +263,11 @@ public class CoffeeViewController : BaseView {
         talkUIController.gameObject.SetActive(true);
         if (m_Atalk)
         {
-            talkUIController.ShowLeft(m_talkPath, m_talkVoPath, false);
+            talkUIController.ShowLeft(m_talkText, m_talkVoPath, false);
         }  
         else
         {
-            talkUIController.ShowRight(m_talkPath, m_talkVoPath, true);
+            talkUIController.ShowRight(m_talkText, m_talkVoPath, true);
         }
         
         serenaAnim.Play(m_AmodelAnim);

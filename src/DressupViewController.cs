@@ -67,7 +67,7 @@ public class DressupViewController : BaseView
     string m_curColliderName = null;
     SpriteRenderer m_curSp;
 
-    string m_cruDir;
+    string m_curDir;
 
     int m_clothStep = 0;
 
@@ -118,8 +118,8 @@ public class DressupViewController : BaseView
 
     public void OnHoverHair(CollisionTriggerTool tool)
     {
-        string name = tool.currentCollider.name;
-        if (name == "s_collider")
+        string colliderName = tool.currentCollider.name;
+        if (colliderName == "s_collider")
         {
             m_S_hoverHairTick++;
         }
@@ -146,10 +146,10 @@ public class DressupViewController : BaseView
                 // Serena's hair is split into front and back sprites: "N_1.png" goes to the front
                 // renderer and "N.png" to the back. For index 1 the files are "2_1.png" and
                 // "2.png".
-                string path = string.Format("Level3/serena/hair/" + (m_S_hairShowIndex + 1) + "_1.png");
+                string path = "Level3/serena/hair/" + (m_S_hairShowIndex + 1) + "_1.png";
                 StartCoroutine(LoadSpriteAndReplace(path, s_Fhair));
 
-                string path2 = string.Format("Level3/serena/hair/" + (m_S_hairShowIndex + 1) + ".png");
+                string path2 = "Level3/serena/hair/" + (m_S_hairShowIndex + 1) + ".png";
                 StartCoroutine(LoadSpriteAndReplace(path2, s_Bhair));
             }
 
@@ -171,7 +171,7 @@ public class DressupViewController : BaseView
                     tool.currentCollider.transform.position;
                 DressupPageManager.Instance.quanpingsmallParticle.Play();
                 AudioManager.Instance.PlaySoundEffect("UI/shiny");
-                string path = string.Format("Level3/katie/hair/" + (m_K_hairShowIndex + 1) + ".png");
+                string path = "Level3/katie/hair/" + (m_K_hairShowIndex + 1) + ".png";
                 StartCoroutine(LoadSpriteAndReplace(path, k_hair));
             }
 
@@ -396,26 +396,26 @@ public class DressupViewController : BaseView
     public void OnTool3Back(UGUIDrag drager)
     {
         drager.OnTweenOverAction -= OnTool3Back;
-        // m_cruDir picks the folder that ChangeCloth loads from; an unknown collider name leaves
+        // m_curDir picks the folder that ChangeCloth loads from; an unknown collider name leaves
         // the previous folder and bar in place.
         switch (m_curColliderName)
         {
             case "k_bottom":
                 DressupPageManager.Instance.uiController.ShowSecondBar(DressupPageManager.Instance.uiController.kBottomIcons);
-                m_cruDir = "katie/bottom";
+                m_curDir = "katie/bottom";
                 break;
             case "k_top":
                 DressupPageManager.Instance.uiController.ShowSecondBar(DressupPageManager.Instance.uiController.kTopIcons);
-                m_cruDir = "katie/top";
+                m_curDir = "katie/top";
                 break;
             case "s_bottom":
                 DressupPageManager.Instance.uiController
                     .ShowSecondBar(DressupPageManager.Instance.uiController.sBottomIcons);
-                m_cruDir = "serena/bottom";
+                m_curDir = "serena/bottom";
                 break;
             case "s_top":
                 DressupPageManager.Instance.uiController.ShowSecondBar(DressupPageManager.Instance.uiController.sTopIcons);
-                m_cruDir = "serena/top";
+                m_curDir = "serena/top";
                 break;
         }
     }
@@ -425,9 +425,9 @@ public class DressupViewController : BaseView
         // The number after the last "_" in the icon name is zero-based, and the files are
         // one-based: an icon named "icon_2" loads "3.png".
         int index = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1)) + 1;
-        // m_curSp and m_cruDir come from the last cloth hover, so this must run after OnHoverCloth
+        // m_curSp and m_curDir come from the last cloth hover, so this must run after OnHoverCloth
         // and OnTool3Back.
-        StartCoroutine(LoadSpriteAndReplace(string.Format("Level3/" + m_cruDir + "/{0}.png", index),
+        StartCoroutine(LoadSpriteAndReplace(string.Format("Level3/" + m_curDir + "/{0}.png", index),
             m_curSp));
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
         DressupPageManager.Instance.togetherParticle.transform.position =
@@ -437,15 +437,15 @@ public class DressupViewController : BaseView
 
     public void OnHoverNecklace(CollisionTriggerTool tool)
     {
-        string name = tool.currentCollider.name;
+        string colliderName = tool.currentCollider.name;
         // Any collider other than "k_collider" shows Serena's necklace.
-        if (name == "k_collider")
+        if (colliderName == "k_collider")
         {
-            k_necklace.color = new Color(1, 1, 1, 1);
+            k_necklace.color = Color.white;
         }
         else
         {
-            s_nacklace.color = new Color(1, 1, 1, 1);
+            s_nacklace.color = Color.white;
         }
 
         // Each collider is destroyed after its hover, so the count reaches 2 once both necklaces

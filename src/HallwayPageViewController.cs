@@ -36,11 +36,11 @@ public class HallwayPageViewController : BaseView
     private bool m_doAnimation;
 
 
-    private string m_AmodelAnim, m_BmodelAnim, m_talkPath, m_talkVoPath;
+    private string m_AmodelAnim, m_BmodelAnim, m_talkText, m_talkVoPath;
     private int m_index;
     private bool m_Atalk;
 
-    private DG.Tweening.Sequence m_phoneSeq;
+    private Sequence m_phoneSeq;
 
     /// <summary>
     /// 初始化数据
@@ -109,8 +109,8 @@ public class HallwayPageViewController : BaseView
         // sprite. For example, "locker_2" loads "Level1/locker/3.png". A name with no underscore
         // is parsed whole, and a non-numeric suffix throws a FormatException before anything
         // plays.
-        int a = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1)) + 1;
-        StartCoroutine(LoadSpriteAndReplace(string.Format("Level1/locker/{0}.png", a), locker));
+        int index = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1)) + 1;
+        StartCoroutine(LoadSpriteAndReplace(string.Format("Level1/locker/{0}.png", index), locker));
 
         GamePageManager.gamePageInstance.SetSounds("lv1/perfect", "lv1/amazing", "lv1/stunning");
         GamePageManager.gamePageInstance.PlayRandomSound();
@@ -371,21 +371,21 @@ public class HallwayPageViewController : BaseView
             case 0:
                 m_AmodelAnim = "3";
                 m_BmodelAnim = string.Empty;
-                m_talkPath = "Hi, Serena, I don't think Katie really wants to be your friend. ";
+                m_talkText = "Hi, Serena, I don't think Katie really wants to be your friend. ";
                 m_talkVoPath = "Level1/elaine1-1";
                 m_Atalk = false;
                 break;
             case 1:
                 m_AmodelAnim = "3";
                 m_BmodelAnim = string.Empty;
-                m_talkPath = "You should keep some distance from her and try not to get too attached. Have you heard the rumors about her?";
+                m_talkText = "You should keep some distance from her and try not to get too attached. Have you heard the rumors about her?";
                 m_talkVoPath = "Level1/elaine1-2";
                 m_Atalk = false;
                 break;
             case 2:
                 m_AmodelAnim = "serena1-1";
                 m_BmodelAnim = string.Empty;
-                m_talkPath = "Okay. Thanks, Elaine, but I feel like she is not as terrible as everyone makes her out to be. Don't worry.";
+                m_talkText = "Okay. Thanks, Elaine, but I feel like she is not as terrible as everyone makes her out to be. Don't worry.";
                 m_talkVoPath = "Level1/serena1-1";
                 m_Atalk = true;
                 break;
@@ -396,11 +396,11 @@ public class HallwayPageViewController : BaseView
         // m_Atalk chooses the left balloon for serenaAnim's lines and the right balloon otherwise.
         if (m_Atalk)
         {
-            talkUIController.ShowLeft(m_talkPath, m_talkVoPath,false);
+            talkUIController.ShowLeft(m_talkText, m_talkVoPath,false);
         }
         else
         {
-            talkUIController.ShowRight(m_talkPath, m_talkVoPath, true);
+            talkUIController.ShowRight(m_talkText, m_talkVoPath, true);
         }
         serenaAnim.Play(m_AmodelAnim);
         talkUIController.ShowNextBtn();
@@ -444,35 +444,35 @@ public class HallwayPageViewController : BaseView
             case 0:
                 m_AmodelAnim = "3";
                 m_BmodelAnim = "katie1-1";
-                m_talkPath = "Hey, what are you doing here? ";
+                m_talkText = "Hey, what are you doing here? ";
                 m_talkVoPath = "Level1/katie1-1";
                 m_Atalk=false;
                 break;
             case 1:
                 m_AmodelAnim = "serena1-2";
                 m_BmodelAnim = "5";
-                m_talkPath = "Nothing. I am on my way to Professor William’s math class. What about you?";
+                m_talkText = "Nothing. I am on my way to Professor William’s math class. What about you?";
                 m_talkVoPath = "Level1/serena1-2";
                 m_Atalk = true;
                 break;
             case 2:
                 m_AmodelAnim = "1-4";
                 m_BmodelAnim = "katie1-2";
-                m_talkPath = "Oh! Really? That’s where I am headed too.";
+                m_talkText = "Oh! Really? That’s where I am headed too.";
                 m_talkVoPath = "Level1/katie1-2";
                 m_Atalk = false;
                 break;
             case 3:
                 m_AmodelAnim = "serena1-3";
                 m_BmodelAnim = "5";
-                m_talkPath = "It's almost time for class. Let's go.";
+                m_talkText = "It's almost time for class. Let's go.";
                 m_talkVoPath = "Level1/serena1-3";
                 m_Atalk = true;
                 break;
             case 4:
                 m_AmodelAnim = "1-4";
                 m_BmodelAnim = "katie1-2";
-                m_talkPath = "Okay, let’s go.";
+                m_talkText = "Okay, let’s go.";
                 m_talkVoPath = "Level1/katie1-3";
                 m_Atalk = false;
                 break;
@@ -481,11 +481,11 @@ public class HallwayPageViewController : BaseView
         talkUIController.gameObject.SetActive(true);
         if (m_Atalk)
         {
-            talkUIController.ShowLeft(m_talkPath, m_talkVoPath,false);
+            talkUIController.ShowLeft(m_talkText, m_talkVoPath,false);
         }
         else
         {
-            talkUIController.ShowRight(m_talkPath, m_talkVoPath,false);
+            talkUIController.ShowRight(m_talkText, m_talkVoPath,false);
         }
         serenaAnim.Play(m_AmodelAnim);
         katieAnim.Play(m_BmodelAnim);

@@ -103,13 +103,13 @@ public class HallwayUIController : MonoBehaviour
         // bounds, or items would be left 200 units off.
         for (int i = 1; i < firstBar.childCount && i < 9; i++)
         {
-            var go = firstBar.GetChild(i) as RectTransform;
+            var child = firstBar.GetChild(i) as RectTransform;
 
-            Vector2 pos = go.anchoredPosition;
+            Vector2 pos = child.anchoredPosition;
             // Each item is moved 200 left now and moved back by +200 later. Running ShowUI twice
             // without resetting would drift the items.
             pos.x -= 200;
-            go.anchoredPosition = pos;
+            child.anchoredPosition = pos;
         }
 
         yield return new WaitForSeconds(0.4f);
@@ -119,9 +119,9 @@ public class HallwayUIController : MonoBehaviour
         yield return new WaitForSeconds(0.05f);
         for (int i = 1; i < firstBar.childCount && i < 9; i++)
         {
-            var go = firstBar.GetChild(i) as RectTransform;
+            var child = firstBar.GetChild(i) as RectTransform;
 
-            go.DOAnchorPosX(go.anchoredPosition.x + 200, 0.25f).SetEase(Ease.OutBack);
+            child.DOAnchorPosX(child.anchoredPosition.x + 200, 0.25f).SetEase(Ease.OutBack);
 
             yield return new WaitForSeconds(0.1f);
             AudioManager.Instance.PlaySoundEffect("UI/button_common");
@@ -145,7 +145,7 @@ public class HallwayUIController : MonoBehaviour
 
     public void HideFirstBar()
     {
-        // Stops an unfinished slide-in so both tweens do not drive anchoredPosition.X at once.
+        // Stops an unfinished slide-in so both tweens do not drive anchoredPosition.x at once.
         firstBar.DOKill();
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing");
         firstBar.DOAnchorPosX(-90, 0.4f).SetEase(Ease.InBack).OnComplete(delegate ()

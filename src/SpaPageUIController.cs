@@ -74,9 +74,9 @@ public class SpaPageUIController : MonoBehaviour
             if (i >= 7)
                 break;
             RectTransform child = firstBar.GetChild (i) as RectTransform;
-            Vector2 tmp = child.anchoredPosition;
-            tmp.x -= 200f;
-            child.anchoredPosition = tmp;
+            Vector2 pos = child.anchoredPosition;
+            pos.x -= 200f;
+            child.anchoredPosition = pos;
         }
         yield return new WaitForSeconds (0.4f);
         AudioManager.Instance.PlaySoundEffect ("UI/RopeSwing");

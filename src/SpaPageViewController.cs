@@ -35,7 +35,7 @@ public class SpaPageViewController : BaseView
     int m_hoverHairTick = 0;
     int m_hairStep = 0;
 
-    bool m_Tool5Com = false;
+    bool m_Tool5Complete = false;
 
     public void Init()
     {
@@ -322,11 +322,10 @@ public class SpaPageViewController : BaseView
     public void OnTool4Complete(ScribbleCleanTool tool)
     {
         tool.enabled = false;
-        var drag = tool.drager;
         SpaPageManager.Instance.togetherParticle.transform.position = faceDiry.transform.position;
         SpaPageManager.Instance.togetherParticle.Play();
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
-        drag.OnTweenOverAction += (obj) =>
+        tool.drager.OnTweenOverAction += (obj) =>
         {
             if (!SpaPageManager.Instance.STEP_4)
             {
@@ -341,7 +340,7 @@ public class SpaPageViewController : BaseView
     }
 
     /// <summary>
-    /// Tool 5 only sets m_Tool5Com; step 5 is awarded later when tool 6 returns, via
+    /// Tool 5 only sets m_Tool5Complete; step 5 is awarded later when tool 6 returns, via
     /// CheckTool6Complete.
     /// </summary>
     public void OnTool5Complete(FoamTool tool)
@@ -349,7 +348,7 @@ public class SpaPageViewController : BaseView
         tool.drager.OnTweenOverAction -= OnTool5Back;
         tool.drager.OnTweenOverAction += OnTool5Back;
 
-        m_Tool5Com = true;
+        m_Tool5Complete = true;
         if (faceDiry)
         {
             faceDiry.DOFade(0, 0.5f);
@@ -379,7 +378,7 @@ public class SpaPageViewController : BaseView
     /// </summary>
     public void CheckTool6Complete()
     {
-        if (m_Tool5Com && !SpaPageManager.Instance.STEP_5)
+        if (m_Tool5Complete && !SpaPageManager.Instance.STEP_5)
         {
             SpaPageManager.Instance.quanpingParticle.Play();
             SpaPageManager.Instance.STEP_5 = true;

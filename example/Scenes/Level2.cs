@@ -68,8 +68,7 @@ public static class Level2Scene
 		s.transform.localPosition = new Vector3(Screen.width / 100f, 0, 0);
 		s.elanieAnim.transform.localPosition = new Vector3(-1.2f, -1.5f, 0);
 		s.serenaAnim.transform.localPosition = new Vector3(1.2f, -1.5f, 0);
-		TalkUIController talk = s.talkUIController;
-		Prefabs.Talk(talk);
+		Prefabs.Talk(s.talkUIController);
 		s.gameObject.SetActive(false);
 		m.gameObject.SetActive(true);
 		canvas.gameObject.SetActive(true);
